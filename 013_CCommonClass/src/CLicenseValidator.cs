@@ -435,7 +435,9 @@ namespace CCommonClass
                 // The lock is taken before the key is opened, so checking for the key and writing
                 // it happen as one step across processes.
                 RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Default);
-                RegistryKey parentKeyCLsID = baseKey.OpenSubKey("CLSID", true);
+                // CLSID stands in every Windows registry; elsewhere (Mono's) it is made here, the
+                // first key written.
+                RegistryKey parentKeyCLsID = baseKey.CreateSubKey("CLSID");
 
                 RegistryKey licenseRegistry = parentKeyCLsID.OpenSubKey(m_strGUID, true);
                 if (licenseRegistry != null)

@@ -52,8 +52,8 @@ namespace CCommonClass
             m_MigrationLogPath = System.IO.Path.Combine(applicationPath, "Setting", "ProjectData",
             "Project_" + m_ProjectId, "Job_" + m_JobGuid, "JobHistory", "SessionHistory",
             "Session_" + m_SessionId, "MigrationLogs");
-            CTempPathHandle tempPath = new CTempPathHandle();
-            // Both path steps take their arguments by ref, so CTempPathHandle may replace the
+            ReadWriteXml.ClongFolderFilePathHandle tempPath = new ReadWriteXml.ClongFolderFilePathHandle();
+            // Both path steps take their arguments by ref, so the path handle may replace the
             // folder and file paths built here.
             tempPath.FolderLongPath(ref m_MigrationLogPath, m_ProjectId, m_JobGuid, m_SessionId);
             m_MigrationLogfilePath = m_MigrationLogPath + "\\" + m_strFIleName + ".txt";
@@ -161,7 +161,7 @@ namespace CCommonClass
                             m_MigrationLogfilePath = m_MigrationLogPath + "\\" + fileNumber + ".txt";
                             if (!File.Exists(m_MigrationLogfilePath))
                             {
-                                CTempPathHandle tempPath = new CTempPathHandle();
+                                ReadWriteXml.ClongFolderFilePathHandle tempPath = new ReadWriteXml.ClongFolderFilePathHandle();
                                 tempPath.fileLongPath(ref m_MigrationLogfilePath, m_ProjectId, m_JobGuid, m_SessionId);
                                 break;
                             }
