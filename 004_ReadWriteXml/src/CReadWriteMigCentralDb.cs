@@ -50,16 +50,17 @@ namespace ReadWriteXml
             // Cleaning must happen before any path is built, so the ids cannot add or break path
             // levels.
             ReplaceInvalidCharacters(ref m_strPstId, ref m_strUserEmailId, ref m_strFileName);
-            if (modules == CModules.MigratorPstOst)
+            // The engines pass Email (PST), Msg, IMAP_TO_OFFICE365 and IMAP_TO_Imap.
+            if (modules == CModules.MigratorPstOst || modules == CModules.Email)
                 GetPstOstDbPath();
-            else if (modules == CModules.MigratorMsgEml)
+            else if (modules == CModules.MigratorMsgEml || modules == CModules.Msg)
                 GetMsgEmlDbPath();
-            else if (modules == CModules.MigratorImapToI365Mailbox)
+            else if (modules == CModules.MigratorImapToI365Mailbox || modules == CModules.IMAP_TO_OFFICE365)
             {
                 m_strFolderPath = m_strFileName;
                 GetImapToO365DbPath();
             }
-            else if (modules == CModules.MigratorImapToImap)
+            else if (modules == CModules.MigratorImapToImap || modules == CModules.IMAP_TO_Imap)
                 GetImapToImapDbPath();
         }
 

@@ -1,6 +1,7 @@
 /*
- * Marks a job's last session as abnormally ended by writing the job history, a stopped job state
- * and the migration summary in turn; any exception is logged, not rethrown.
+ * Marks a job's last session, when it is still running, as abnormally ended by writing the job
+ * history, a stopped job state and the migration summary in turn; any exception is logged, not
+ * rethrown.
  */
 using System;
 using CCommonClass;
@@ -16,7 +17,8 @@ namespace TrackUnExpectedCondition
             try
             {
                 CReadWriteJobHistory wjHistery = new CReadWriteJobHistory();
-                wjHistery.UpdateLastBackupSessionStatus(strProjectId, strJobId, "Abnormally Terminated");
+                // Only a last session still Running ended abnormally; otherwise nothing is marked.
+                if (!wjHistery.UpdateLastBackupSessionStatus(strProjectId, strJobId, "Abnormally Terminated")) return;
 
                 CReadWriteJobStatus wStatus = new CReadWriteJobStatus();
                 wStatus.WriteOrUpdateJobStatus(EnumJobState.eStop,strProjectId,strJobId);
