@@ -319,11 +319,11 @@ namespace PstToOffice365Implementation
                                 }
                             }
 
-                            // After the folder loop the PST row gets PstStatus Completed with the
-                            // current time as end time; per-folder outcomes are kept in the detail
-                            // rows.
+                            // After the folder loop the PST row gets PstStatus Completed (Cancelled
+                            // by User. after a stop) with the current time as end time; per-folder
+                            // outcomes are kept in the detail rows.
                             Error = DateTime.Now.ToString();
-                            updateMigrationSummary(Pst.SourceDetail.SourcePath, m_strProjectId, m_strJobId, m_strSessionId, "", "Running", "Completed", Error);
+                            updateMigrationSummary(Pst.SourceDetail.SourcePath, m_strProjectId, m_strJobId, m_strSessionId, "", "Running", m_cancellationTokenSource.IsCancellationRequested ? "Cancelled by User." : "Completed", Error);
 
 
                         }
@@ -2965,9 +2965,10 @@ namespace PstToOffice365Implementation
         }
 
         /// <summary>
-        /// Maps the stored job status onto the pause flag. Paused sets it; Running clears it and
-        /// rewrites the status as InProgress, so a resume request is acknowledged once and later
-        /// ticks leave the flag alone. Any other status leaves the flag unchanged.
+        /// Maps the stored job status onto the pause flag. Paused sets it; Running (Resumed and
+        /// InProgress share its value) clears it. Any other status leaves the flag unchanged. The
+        /// status is not written back, so a pause or stop the job list writes between this read
+        /// and a write cannot be lost.
         /// </summary>
         private void Tracker(string strProjectGuid, string strJobGuid, string strSessionId)
         {
@@ -2982,7 +2983,6 @@ namespace PstToOffice365Implementation
                 else if (status == CCommonClass.EnumJobState.Running)
                 {
                     m_bIsPaused = false;
-                    readWriteJobStatus.WriteOrUpdateJobStatus(CCommonClass.EnumJobState.InProgress, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception e)
