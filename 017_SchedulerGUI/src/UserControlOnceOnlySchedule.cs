@@ -52,7 +52,7 @@ namespace SchedulerGUI
                     strErrorMsg += ex.Message;
                     ex = ex.InnerException;
                 }
-                CLoggerScheduler.GetInstance().WriteErrorLog($" {strErrorMsg} {ex.StackTrace}  {DateTime.Now}");
+                CCommonClass.CLogger.GetInstance().WriteErrorLog($" {strErrorMsg} {ex.StackTrace}  {DateTime.Now}");
             }
             // This is reached only after a logged failure, so callers get null instead of a
             // trigger.
@@ -74,7 +74,7 @@ namespace SchedulerGUI
                     strErrorMsg += ex.Message;
                     ex = ex.InnerException;
                 }
-                CLoggerScheduler.GetInstance().WriteErrorLog($" {strErrorMsg} {ex.StackTrace}  {DateTime.Now}");
+                CCommonClass.CLogger.GetInstance().WriteErrorLog($" {strErrorMsg} {ex.StackTrace}  {DateTime.Now}");
             }
             return false;
         }
@@ -95,7 +95,7 @@ namespace SchedulerGUI
                     strErrorMsg += ex.Message;
                     ex = ex.InnerException;
                 }
-                CLoggerScheduler.GetInstance().WriteErrorLog($" {strErrorMsg} {ex.StackTrace}  {DateTime.Now}");
+                CCommonClass.CLogger.GetInstance().WriteErrorLog($" {strErrorMsg} {ex.StackTrace}  {DateTime.Now}");
             }
             return "";
         }
