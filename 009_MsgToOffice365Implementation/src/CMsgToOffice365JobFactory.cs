@@ -132,11 +132,10 @@ namespace MsgToOffice365Implementation
                             // The path in "FPx" is decrypted with CAESEncryption and stored
                             // without checking that it exists.
                             ObjCSource_FolderObject.SetPath(CCommonClass.CAESEncryption.DecryptString(xElement.Element("FPx").Value?.ToString()));
-                            // "FMTx" is plain text. Only the exact value "Migratefullhirearchy"
-                            // selects Migratefullhirearchy, and anything else falls back to
-                            // Migratecontentonly. For example, "migratefullhirearchy" in lower
-                            // case gives Migratecontentonly.
-                            ObjCSource_FolderObject.SetDownloadType((xElement.Element("FMTx").Value == "Migratefullhirearchy" ? DownloadType.Migratefullhirearchy : DownloadType.Migratecontentonly));
+                            // "FMTx" is plain text: the DownloadType name the writer saved, as the
+                            // source page set it (DownloadType_AddWhole for a folder with all below
+                            // it). An unknown name falls back to DownloadType_Default.
+                            ObjCSource_FolderObject.SetDownloadType(ReadDownloadType(xElement));
                             ObjIsourceObjectList.Add(ObjCSource_FolderObject);
                         }
 
@@ -152,7 +151,7 @@ namespace MsgToOffice365Implementation
                         {
                             CSource_FileObject ObjCSource_FolderObject = new CSource_FileObject();
                             ObjCSource_FolderObject.SetPath(CCommonClass.CAESEncryption.DecryptString(xElement.Element("FPx").Value?.ToString()));
-                            ObjCSource_FolderObject.SetDownloadType((xElement.Element("FMTx").Value == "Migratefullhirearchy" ? DownloadType.Migratefullhirearchy : DownloadType.Migratecontentonly));
+                            ObjCSource_FolderObject.SetDownloadType(ReadDownloadType(xElement));
                             ObjIsourceObjectList.Add(ObjCSource_FolderObject);
                         }
 
@@ -172,6 +171,12 @@ namespace MsgToOffice365Implementation
             // Null means either there is no job info file or reading failed. Only a read failure
             // sets strErroMsg.
             return null;
+        }
+
+        static DownloadType ReadDownloadType(XElement xElement)
+        {
+            Enum.TryParse(xElement.Element("FMTx").Value, out DownloadType downloadType);
+            return downloadType;
         }
 
         public IDestinationCredtionals GetDestinationCredtionals(ref string strErroMsg)

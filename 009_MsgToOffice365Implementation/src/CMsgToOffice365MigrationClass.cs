@@ -31,6 +31,27 @@ namespace MsgToOffice365Implementation
     public class CMsgToOffice365MigrationClass
     {
         /// <summary>
+        /// The MSG/EML trial moves at most this many items a run.
+        /// </summary>
+        private const int TrialItemLimit = 50;
+        private const string TrialLimitMessage = "License Limit Exceeded.You have limit of 50 MSG/EML items to migrate in trial version.";
+        /// <summary>
+        /// True unless the backend's validator reports a full licence; without a validator the
+        /// trial limit applies.
+        /// </summary>
+        private bool m_bIsTrial = true;
+        /// <summary>
+        /// Items uploaded in this run, counted against the trial limit.
+        /// </summary>
+        private int m_nUploadedCount = 0;
+
+        public CMsgToOffice365MigrationClass(ILicenseValidator licenseValidator = null)
+        {
+            string strMessage = string.Empty;
+            m_bIsTrial = licenseValidator == null || licenseValidator.CheckForDemo(ref strMessage);
+        }
+
+        /// <summary>
         /// Entry point for one job session. It returns nothing and swallows every exception, so
         /// results show only through strErrorMessage, the migration summary and the logs.
         /// sourceType must be exactly "Folder" or "File"; any other value still resolves the user
@@ -59,11 +80,13 @@ namespace MsgToOffice365Implementation
                 // skip-incremental filter flag, it decides whether each message is looked up in
                 // the central database before upload.
                 bool IsAllReadyMigrated = false;
+                bool bDestinationFound = false;
                 // Must succeed before anything else. It fills the destination object's user id,
                 // principal name and display name, which CreateFolder, CreateMail and the central
                 // database constructor below all read.
                 if (GetDestinationObjectNew(destinationConnectionobj, destinationObjectobj,ref strErrorMessage))
                 {
+                    bDestinationFound = true;
                     bool isSkipIncrementalCheck = ((CSource_FilterObject)sourceFilter).GetSkipIncrementalCheck();
                     // The central database is built from the user's address as just rewritten by
                     // GetDestinationObjectNew, together with CModules.Msg.
@@ -87,6 +110,15 @@ namespace MsgToOffice365Implementation
                     }
 
                 }
+                // The timers stop with the run; one last look catches a stop written meanwhile.
+                // The job row ends Completed or aborted, and the job state goes back to
+                // Completed unless the run was stopped.
+                m_timerToTrackPauseAndResume?.Dispose();
+                m_timerToKillProcess?.Dispose();
+                KillJob(strProjectId, strJobId, strSessionId);
+                UpdateMigrationSummary(null, bDestinationFound ? JobEndStatus() : "Failed", strProjectId, strJobId, strSessionId);
+                if (!m_cancellationTokenSource.IsCancellationRequested)
+                    new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Completed, strProjectId, strJobId);
             }
             catch (Exception ex)
             {
@@ -98,6 +130,8 @@ namespace MsgToOffice365Implementation
             {
                 // Both databases are closed on every exit path, including after a swallowed
                 // exception.
+                m_timerToTrackPauseAndResume?.Dispose();
+                m_timerToKillProcess?.Dispose();
                 writeMigrationDb.CloseDb();
                 if (writeMigCentralDb != null)
                 {
@@ -120,7 +154,7 @@ namespace MsgToOffice365Implementation
                 // Holds the folder of the file being looked at when cancellation was found;
                 // ModifyAllfolderStatus uses it to mark that folder's row as aborted.
                 string lastFolderStart = string.Empty;
-                var sourceFilterobj = (CCommonClass.CSource_FilterObject)sourceFilter;
+                var sourceFilterobj = (CSource_FilterObject)sourceFilter;
                 int nTimeOut = sourceFilterobj.GetTimeOut();
                 objLogs.WriteMigrationLogs("Total msg/eml to migrate:" + sourceObjectList.Count.ToString());
                 foreach (ISourceObject fileObject in sourceObjectList)
@@ -281,7 +315,7 @@ namespace MsgToOffice365Implementation
                             {
                                 if (!IsMessageExist(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString()) )
                                 {
-                                    if (emailObj.CreateMail(userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                    if (CreateMail(emailObj, userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                     {
                                         objLogs.WriteMigrationLogs("(Success)Mail Created" + mapiMessageObj.InternetMessageId?.ToString());
                                         // The id is recorded only after a successful upload, so a
@@ -306,7 +340,7 @@ namespace MsgToOffice365Implementation
                             }
                             else
                             {
-                                if (emailObj.CreateMail(userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                if (CreateMail(emailObj, userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                 {
                                     objLogs.WriteMigrationLogs("(Success)Mail Created" + mapiMessageObj.InternetMessageId?.ToString());
                                     InsertMessageId(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString());
@@ -327,7 +361,7 @@ namespace MsgToOffice365Implementation
                             // Without the incremental flag no lookup happens, but the id is still
                             // inserted, so a later run with the flag set can skip this message.
                             CEmail emailObj = new CEmail();
-                            if (emailObj.CreateMail(userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                            if (CreateMail(emailObj, userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                             {
                                 InsertMessageId(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString());
                                 objLogs.WriteMigrationLogs("(Success)Mail Created" + mapiMessageObj.InternetMessageId?.ToString());
@@ -508,7 +542,8 @@ namespace MsgToOffice365Implementation
 
         /// <summary>
         /// Migrates the MSG and EML files directly inside one folder to a matching destination
-        /// folder. For MigrateRootFolderAsMultiple it then recurses into each immediate subfolder
+        /// folder. For DownloadType_AddWhole (a folder ticked with all below it on the source page)
+        /// it then recurses into each immediate subfolder
         /// that holds mail somewhere below it. A folder with no mail files of its own gets no
         /// summary row and no destination folder, though its subfolders are still visited.
         /// </summary>
@@ -549,7 +584,7 @@ namespace MsgToOffice365Implementation
                             // Adds the destination folder name to the row now that it is known;
                             // the per-message counters are added by MigrateMails.
                             UpdateMigrationSummary(new CMigratingFolderDetail { SourceFolder = folderObject.GetPath(), TotalItems = filesSource.Count.ToString(), destinationFolder = strDestinationFolderName, status = "Running" }, "Running", strProjectId, strJobId, strSessionId);
-                            var sourceFilterobj = (CCommonClass.CSource_FilterObject)sourceFilter;
+                            var sourceFilterobj = (CSource_FilterObject)sourceFilter;
                             int nTimeOut = sourceFilterobj.GetTimeOut();
                             // nTimeOut comes from the filter and is passed to each CreateMail
                             // call.
@@ -563,7 +598,7 @@ namespace MsgToOffice365Implementation
                     }
                     // Only this download type walks subfolders. Every child created here carries
                     // the same type, so the whole tree below is visited depth-first.
-                    if (folderObject.GetDownloadType() == DownloadType.MigrateRootFolderAsMultiple)
+                    if (folderObject.GetDownloadType() == DownloadType.DownloadType_AddWhole)
                     {
                         List<string> directories = Directory.EnumerateDirectories(folderObject.GetPath(), "*", SearchOption.TopDirectoryOnly).ToList();
                         if (directories != null)
@@ -575,11 +610,11 @@ namespace MsgToOffice365Implementation
                                     // Searches the entire subtree. A subfolder holding only empty
                                     // folders is skipped, while one whose mail sits several levels
                                     // deeper is entered to reach it.
-                                    if (Directory.EnumerateFiles(subFolder, "*.eml", SearchOption.AllDirectories).Count() > 0 || Directory.EnumerateFiles(subFolder, "*.msg", SearchOption.AllDirectories).Count() > 0)
+                                    if (CSource_FolderObjectEnumrator.CountMail(subFolder, SearchOption.AllDirectories) > 0)
                                     {
                                         CSource_FolderObject subFolderObj = new CSource_FolderObject();
                                         subFolderObj.SetPath(subFolder);
-                                        subFolderObj.SetDownloadType(DownloadType.MigrateRootFolderAsMultiple);
+                                        subFolderObj.SetDownloadType(DownloadType.DownloadType_AddWhole);
                                         MigrateFolder(subFolderObj, destinationConnectionobj, destinationObjectobj, sourceFilter, strProjectId, strJobId, strSessionId, objLogs, writeMigCentralDb, isAllReadyMigrated);
                                     }
                                 }
@@ -640,7 +675,7 @@ namespace MsgToOffice365Implementation
                                 {
                                     objLogs.WriteMigrationLogs("Folder Created: " + strDestinationFolderName);
                                     UpdateMigrationSummary(new CMigratingFolderDetail { SourceFolder = ((CSource_FolderObject)folderObject).GetPath(), TotalItems = filesSource.Count.ToString(), destinationFolder = strDestinationFolderName, status = "Running" }, "Running", strProjectId, strJobId, strSessionId);
-                                    var sourceFilterobj = (CCommonClass.CSource_FilterObject)sourceFilter;
+                                    var sourceFilterobj = (CSource_FilterObject)sourceFilter;
                                     int nTimeOut = sourceFilterobj.GetTimeOut();
                                     MigrateMails(filesSource, strDestinationUserEmailId, destinationConnectionobj, destinationObjectobj, ((CSource_FolderObject)folderObject).GetPath(), strProjectId, strJobId, strSessionId, ref strErrorMessage, nTimeOut, sourceFilter, objLogs, writeMigCentralDb, isAllReadyMigrated);
                                 }
@@ -664,7 +699,7 @@ namespace MsgToOffice365Implementation
                         string strException = ex.Message;
                     }
                 }
-                UpdateMigrationSummary(null, "Completed", strProjectId, strJobId, strSessionId);
+                UpdateMigrationSummary(null, JobEndStatus(), strProjectId, strJobId, strSessionId);
             }
             catch (Exception ex)
             {
@@ -700,6 +735,12 @@ namespace MsgToOffice365Implementation
                 {
                     try
                     {
+                        if (TrialLimitReached())
+                        {
+                            objLogs.WriteMigrationLogs(TrialLimitMessage);
+                            UpdateMigrationSummary(new CMigratingFolderDetail { SourceFolder = strSourceFolder, Remark = (strErrorMessage + "\r\n" + TrialLimitMessage).Trim() }, "Running", strProjectId, strJobId, strSessionId);
+                            break;
+                        }
                         // The pause wait runs before the cancellation check, so an abort that
                         // arrives while paused is seen at once and ends the loop.
                         JobPaused(strProjectId, strJobId, strSessionId, new CMigratingFolderDetail { SourceFolder = strSourceFolder });
@@ -747,7 +788,7 @@ namespace MsgToOffice365Implementation
                                                 // lookup as null.
                                                 if (!IsMessageExist(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString()))
                                                 {
-                                                    if (emailObj.CreateMail(userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                                    if (CreateMail(emailObj, userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                                     {
                                                         nProcessedCount++;
                                                         InsertMessageId(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString());
@@ -776,7 +817,7 @@ namespace MsgToOffice365Implementation
                                             }
                                             else
                                             {
-                                                if (emailObj.CreateMail(userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                                if (CreateMail(emailObj, userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                                 {
                                                     nProcessedCount++;
                                                     objLogs.WriteMigrationLogs("(SUCESS)Migrate message: " + mapiMessageObj.InternetMessageId?.ToString());
@@ -795,7 +836,7 @@ namespace MsgToOffice365Implementation
                                         else
                                         {
                                             CEmail emailObj = new CEmail();
-                                            if (emailObj.CreateMail(userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                            if (CreateMail(emailObj, userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                             {
                                                 nProcessedCount++;
                                                 InsertMessageId(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString());
@@ -905,8 +946,8 @@ namespace MsgToOffice365Implementation
         /// Loads an MSG or EML file into a MapiMessage with Aspose.Email, choosing load options by
         /// extension. On success the ref argument is replaced. On any exception strErrorMessage
         /// gets the message text and the ref argument is left as it was. Extensions are matched
-        /// exactly as .msg and .eml; for any other extension the ref argument receives a new empty
-        /// MapiMessage and no error is set.
+        /// as .msg and .eml in any case (A.MSG too); for any other extension the ref argument
+        /// receives a new empty MapiMessage and no error is set.
         /// </summary>
         public void GetMapiMessage(ref MapiMessage mapiMessageObj, string strPath, ref string strErrorMessage)
         {
@@ -923,12 +964,12 @@ namespace MsgToOffice365Implementation
                 }
                 MapiMessage mapiMessageObj1 = new MapiMessage();
 
-                if (strExtension == ".msg")
+                if (strExtension.ToLowerInvariant() == ".msg")
                 {
                     Aspose.Email.MsgLoadOptions loadOptions = new Aspose.Email.MsgLoadOptions();
                     mapiMessageObj1 = MapiMessage.Load((string)strPath, loadOptions);
                 }
-                else if (strExtension == ".eml")
+                else if (strExtension.ToLowerInvariant() == ".eml")
                 {
                     Aspose.Email.EmlLoadOptions loadOptions = new Aspose.Email.EmlLoadOptions();
                     // Tells Aspose to preserve TNEF attachments when loading EML files.
@@ -992,11 +1033,11 @@ namespace MsgToOffice365Implementation
         {
             try
             {
-                // Removes the drive root and splits on backslashes, so C:\Mail\2020\Inbox becomes
-                // Mail, 2020, Inbox.
+                // Removes the drive root and splits on either separator, so C:\Mail\2020\Inbox
+                // (or /Mail/2020/Inbox) becomes Mail, 2020, Inbox.
                 string pathRoot = Directory.GetDirectoryRoot(strFolderPath);
-                strFolderPath = strFolderPath.Replace(pathRoot, "");
-                List<string> lstPath = strFolderPath.Split('\\').ToList();
+                strFolderPath = strFolderPath.Substring(pathRoot.Length);
+                List<string> lstPath = strFolderPath.Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries).ToList();
                 CSource_FilterObject sourceFilterObject = (CSource_FilterObject)sourceFilter;
                 // The three layout options are applied in this order, and each one works on the
                 // result of the one before.
@@ -1076,7 +1117,7 @@ namespace MsgToOffice365Implementation
                         {
                             item.status = status;
                         }
-                        UpdateMigrationSummary(new CMigratingFolderDetail { SourceFolder = item.SourceFolder, status = item.status }, "Completed", strProjectId, strJobId, strSessionId);
+                        UpdateMigrationSummary(new CMigratingFolderDetail { SourceFolder = item.SourceFolder, status = item.status }, JobEndStatus(), strProjectId, strJobId, strSessionId);
                     }
                 }
             }
@@ -1249,9 +1290,8 @@ namespace MsgToOffice365Implementation
 
         /// <summary>
         /// Runs on the kill timer. When the stored job state is Abort, it cancels the shared
-        /// source, which every migration loop checks. It then records the state as Aborted and
-        /// closes the session history with an end time and Aborted By User. Writing Aborted
-        /// replaces the Abort state that selects this branch.
+        /// source, which every migration loop checks, and closes the session history with an end
+        /// time and Aborted By User.
         /// </summary>
         private void KillJob(string strProjectGuid, string strJobGuid, string strSessionId)
         {
@@ -1259,10 +1299,10 @@ namespace MsgToOffice365Implementation
             {
                 CReadWriteJobStatus writeJobStatusObj = new CReadWriteJobStatus();
                 EnumJobState eJobSatus = writeJobStatusObj.ReadJobStatus(strProjectGuid, strJobGuid);
-                if (eJobSatus == EnumJobState.Abort)
+                // Abort and Aborted share one value; the stop is acted on once.
+                if (eJobSatus == EnumJobState.Abort && !m_cancellationTokenSource.IsCancellationRequested)
                 {
                     m_cancellationTokenSource.Cancel();
-                    writeJobStatusObj.WriteOrUpdateJobStatus(EnumJobState.Aborted, strProjectGuid, strJobGuid);
                     CReadWriteJobHistory jobHistoryObj = new CReadWriteJobHistory();
                     // Convert.ToInt32 needs a numeric session id; otherwise the history update
                     // throws and is swallowed after the cancellation has already taken effect.
@@ -1308,9 +1348,9 @@ namespace MsgToOffice365Implementation
         }
 
         /// <summary>
-        /// Maps the stored job state onto m_bIsPaused: Pause sets it, and Resume clears it and
-        /// writes Running back, so a stored Resume is acted on once. Any other state leaves the
-        /// flag as it is, so a pause stays in effect until Resume is stored.
+        /// Maps the stored job state onto m_bIsPaused: Pause sets it, and Resume (or Running)
+        /// clears it. Any other state leaves the flag as it is, so a pause stays in effect until
+        /// Resume is stored.
         /// </summary>
         private void Tracker(string strProjectGuid, string strJobGuid, string strSessionId)
         {
@@ -1325,8 +1365,9 @@ namespace MsgToOffice365Implementation
                 }
                 else if (eJobSatus == EnumJobState.Resume)
                 {
+                    // Resume and Running share one value, so nothing is written back: a write here
+                    // could overwrite a stop stored in the meantime.
                     m_bIsPaused = false;
-                    writeJobStatusObj.WriteOrUpdateJobStatus(EnumJobState.Running, strProjectGuid, strJobGuid);
                 }
             }
             catch (Exception ex)
@@ -1356,6 +1397,35 @@ namespace MsgToOffice365Implementation
         /// </summary>
         private Timer m_timerToTrackPauseAndResume = null;
         private Timer m_timerToKillProcess = null;
+        /// <summary>
+        /// The job row's final status.
+        /// </summary>
+        private string JobEndStatus()
+        {
+            return m_cancellationTokenSource.IsCancellationRequested ? "Aborted by User." : "Completed";
+        }
+
+        private bool TrialLimitReached()
+        {
+            return m_bIsTrial && m_nUploadedCount >= TrialItemLimit;
+        }
+
+        /// <summary>
+        /// Uploads one message unless the trial limit is reached, and counts it.
+        /// </summary>
+        private bool CreateMail(CEmail emailObj, string userId, string accessToken, string strFolderId, MapiMessage mapiMessage, int nTimeOut, ref string strError)
+        {
+            if (TrialLimitReached())
+            {
+                strError = TrialLimitMessage;
+                return false;
+            }
+            if (!emailObj.CreateMail(userId, accessToken, strFolderId, mapiMessage, nTimeOut, ref strError))
+                return false;
+            m_nUploadedCount++;
+            return true;
+        }
+
         /// <summary>
         /// Validate License
         /// </summary>

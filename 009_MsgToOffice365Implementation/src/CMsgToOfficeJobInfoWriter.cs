@@ -26,7 +26,9 @@ namespace MsgToOffice365Implementation
                 // Job, source and destination types go through ReadWriteLicenseInfo.Encrypt, while
                 // paths, mailbox identities and filter values below go through
                 // CAESEncryption.EncryptString, so the helper used differs element by element.
-                XElement JtxElement = new XElement("Jtx", rwlicenseinfo.Encrypt(informationDetails.jobType.ToString(), true));
+                // The job type is the name the backend dispatches on and the job list keeps as
+                // the cloud service; the wizard's jobType (CModules.Msg) has no member of that name.
+                XElement JtxElement = new XElement("Jtx", rwlicenseinfo.Encrypt("MSGEML_To_OFFICE365", true));
                 XElement StxElement = new XElement("Stx", rwlicenseinfo.Encrypt(informationDetails.SourceType, true));
                 XElement DtxElement = new XElement("Dtx", rwlicenseinfo.Encrypt(informationDetails.DestinationType, true));
 

@@ -18,6 +18,15 @@ namespace MsgToOffice365Implementation
 {
     public class CSource_FolderObjectEnumrator : ISourceEnumerator
     {
+        /// <summary>
+        /// Counts the .msg and .eml files in a folder, whatever the case of the extension (A.MSG
+        /// counts), directly inside it or at any depth.
+        /// </summary>
+        public static int CountMail(string strFolderPath, SearchOption searchOption)
+        {
+            return Directory.EnumerateFiles(strFolderPath, "*", searchOption).Count(f => Path.GetExtension(f).ToLowerInvariant() == ".msg" || Path.GetExtension(f).ToLowerInvariant() == ".eml");
+        }
+
         public bool EnumrateSourceObject(ISourceConnection sourceConnection, ISourceObject sourceObject, List<ISourceObject> childSourceObjects, IMapping mapping, bool bParent, CancellationTokenSource m_cancellationTokenSource, ref string strErrMsg)
         {
             try
@@ -47,15 +56,10 @@ namespace MsgToOffice365Implementation
                                 // count is top level only. For example, a folder with 2 .eml and 1
                                 // .msg directly inside and 5 more in a subfolder gets 3, and a
                                 // folder with mail only in subfolders is added with 0.
-                                if (Directory.EnumerateFiles(folderFullPath, "*.eml", SearchOption.AllDirectories).Count() > 0 || Directory.EnumerateFiles(folderFullPath, "*.msg", SearchOption.AllDirectories).Count()>0)
+                                if (CountMail(folderFullPath, SearchOption.AllDirectories) > 0)
                                 {
 
-                                    int emlFileCount = 0;
-                                    int msgFileCount = 0;
-                                    emlFileCount = Directory.GetFiles(folderFullPath, "*.eml", SearchOption.TopDirectoryOnly).Length;
-                                    msgFileCount = Directory.GetFiles(folderFullPath, "*.msg", SearchOption.TopDirectoryOnly).Length;
-
-                                    int nItemCount = emlFileCount + msgFileCount;
+                                    int nItemCount = CountMail(folderFullPath, SearchOption.TopDirectoryOnly);
                                     CSource_FolderObject childSourceObject = new CSource_FolderObject();
 
                                     childSourceObject.SetPath(folderFullPath);
@@ -80,15 +84,10 @@ namespace MsgToOffice365Implementation
 
                         // A folder without subfolders, with bParent true, is added on its own when
                         // it holds mail at any depth.
-                        if (Directory.EnumerateFiles(parentfolderFullPath, "*.eml", SearchOption.AllDirectories).Count() > 0 || Directory.EnumerateFiles(parentfolderFullPath, "*.msg", SearchOption.AllDirectories).Count()>0)
+                        if (CountMail(parentfolderFullPath, SearchOption.AllDirectories) > 0)
                         {
 
-                            int emlFileCount = 0;
-                            int msgFileCount = 0;
-                            emlFileCount = Directory.GetFiles(parentfolderFullPath, "*.eml", SearchOption.TopDirectoryOnly).Length;
-                            msgFileCount = Directory.GetFiles(parentfolderFullPath, "*.msg", SearchOption.TopDirectoryOnly).Length;
-
-                            int nItemCount = emlFileCount + msgFileCount;
+                            int nItemCount = CountMail(parentfolderFullPath, SearchOption.TopDirectoryOnly);
                             CSource_FolderObject childSourceObject = new CSource_FolderObject();
 
                             childSourceObject.SetPath(parentfolderFullPath);
