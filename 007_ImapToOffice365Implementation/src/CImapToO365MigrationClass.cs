@@ -155,6 +155,13 @@ namespace ImapToOffice365Implementation
       {
         string ss = ex.Message;
       }
+      finally
+      {
+        // The job is over: nothing is left to pause or abort, and the polls must not write its
+        // state again.
+        m_timerToTrackPauseAndResume?.Dispose();
+        m_timerToKillProcess?.Dispose();
+      }
     }
 
     /// <summary>
@@ -1027,7 +1034,9 @@ namespace ImapToOffice365Implementation
       CReadWriteMigCentralDb readWriteMigCentralDbObj = null;
       try
       {
-        readWriteMigCentralDbObj = new CReadWriteMigCentralDb(strSourceImapUser, strDestinationMailbox, strfolderpath, iMAP_TO_OFFICE365);
+        // The store takes a file name: the folder levels are joined with '_' as Windows' file name
+        // cleaning would, so a nested folder does not name a directory that is not there.
+        readWriteMigCentralDbObj = new CReadWriteMigCentralDb(strSourceImapUser, strDestinationMailbox, strfolderpath.Replace('\\', '_'), iMAP_TO_OFFICE365);
         IsAlreadyMigrated = readWriteMigCentralDbObj.OpenDb();
         readWriteMigCentralDbObj.CreateTable();
       }
@@ -1296,7 +1305,8 @@ namespace ImapToOffice365Implementation
                 if (imapChlktClient != null)
                 {
                   strErrorMessage = string.Empty;
-                  if (setImapFolder(imapChlktClient, strSourcefolderId, ref strErrorMessage))
+                  // Gives up on this message only when the folder cannot be selected again.
+                  if (!setImapFolder(imapChlktClient, strSourcefolderId, ref strErrorMessage))
                   {
                     cMigrationLogs.WriteMigrationLogs("Error occurred in while setImapFolderMthd." + "\r\n" + strErrorMessage);
                     return;
@@ -1791,18 +1801,20 @@ namespace ImapToOffice365Implementation
     }
 
     /// <summary>
-    /// NetworkInterface.GetIsNetworkAvailable only reports whether some interface is up; it does
-    /// not prove the mail servers are reachable. An exception counts as unavailable.
+    /// NetworkInterface.GetIsNetworkAvailable only reports whether some interface other than
+    /// loopback is up; it does not prove the mail servers are reachable. A machine with no
+    /// interface but loopback can only reach servers on itself, so it has no network to wait for;
+    /// nor does one whose interfaces cannot be read (an exception).
     /// </summary>
     public bool CheckNetAvailability()
     {
       try
       {
-        return NetworkInterface.GetIsNetworkAvailable();
+        return NetworkInterface.GetIsNetworkAvailable() || NetworkInterface.GetAllNetworkInterfaces().All(n => n.NetworkInterfaceType == NetworkInterfaceType.Loopback);
       }
       catch
       {
-        return false;
+        return true;
       }
     }
   }

@@ -118,9 +118,10 @@ namespace ImapToOffice365Implementation
 
         /// <summary>
         /// Builds a partial folder record that holds the progress fields plus the folder id and
-        /// name, and hands it to the detail writer with FileName.
+        /// name, and hands it to the detail writer with FileName. Callers that leave out the
+        /// trailing values keep the stored destination and total (null) and pass 0 filtered.
         /// </summary>
-        public void UpdateMigrationSummaryDetail(string strRemark, string strStatus, string FileName, int iProcessedItems, IFolderInfo FolderInfo, string strDestinationFolder, int FilteredItems, string iTotalItems)
+        public void UpdateMigrationSummaryDetail(string strRemark, string strStatus, string FileName, int iProcessedItems, IFolderInfo FolderInfo, string strDestinationFolder = null, int FilteredItems = 0, string iTotalItems = null)
         {
             try
             {
@@ -177,9 +178,9 @@ namespace ImapToOffice365Implementation
 
         /// <summary>
         /// Updates the temporary entry identified by entryId and forwards all counts unchanged as
-        /// text.
+        /// text; a total left out (null) keeps the stored one.
         /// </summary>
-        public void UpdateTempMigrationSummaryDetail(string strRemark, string strStatus, string iProcessedItems, string entryId, string strDestinationFolder,string FilteredItems,string totalitem)
+        public void UpdateTempMigrationSummaryDetail(string strRemark, string strStatus, string iProcessedItems, string entryId, string strDestinationFolder,string FilteredItems,string totalitem = null)
         {
             try
             {

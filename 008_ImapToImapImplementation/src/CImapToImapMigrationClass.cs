@@ -245,6 +245,13 @@ namespace ImapToImapImplementation
             {
                 string strError = ex.Message;
             }
+            finally
+            {
+                // The job is over: nothing is left to pause or abort, and the polls must not write
+                // its state again.
+                m_timerToTrackPauseAndResume?.Dispose();
+                m_timerToKillProcess?.Dispose();
+            }
         }
 
         /// <summary>
@@ -1131,7 +1138,9 @@ namespace ImapToImapImplementation
             CReadWriteMigCentralDb readWriteMigDbObj = null;
             try
             {
-                readWriteMigDbObj = new CReadWriteMigCentralDb(strSourceImapUser, strDestinationMailbox, strfolderpath, iMAP_TO_Imap);
+                // The store takes a file name: the folder levels are joined with '_' as Windows' file
+                // name cleaning would, so a nested folder does not name a directory that is not there.
+                readWriteMigDbObj = new CReadWriteMigCentralDb(strSourceImapUser, strDestinationMailbox, strfolderpath.Replace('\\', '_'), iMAP_TO_Imap);
                 IsAlreadyMigrated = readWriteMigDbObj.OpenDb();
                 // CreateTable runs after OpenDb on every run, whether or not OpenDb reported
                 // existing state.
@@ -2086,20 +2095,17 @@ namespace ImapToImapImplementation
         /// <returns></returns>
         public bool CheckNetAvailability()
         {
-            // GetIsNetworkAvailable reports only whether some network interface is up, not whether
-            // either IMAP server can be reached; an exception counts as offline.
+            // GetIsNetworkAvailable reports only whether some interface other than loopback is up,
+            // not whether either IMAP server can be reached. A machine with no interface but
+            // loopback can only reach servers on itself, so it has no network to wait for; nor does
+            // one whose interfaces cannot be read (an exception).
             try
             {
-                if (NetworkInterface.GetIsNetworkAvailable())
-                {
-                    return true;
-                }
-                else
-                    return false;
+                return NetworkInterface.GetIsNetworkAvailable() || NetworkInterface.GetAllNetworkInterfaces().All(n => n.NetworkInterfaceType == NetworkInterfaceType.Loopback);
             }
             catch
             {
-                return false;
+                return true;
             }
         }
 
