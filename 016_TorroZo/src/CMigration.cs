@@ -5,8 +5,8 @@
  * XML. It then reads that file back into per-module licence details, deletes it, marks the job
  * running and opens a session record. It then picks the licence entry for its module. If the
  * expiry check fails it closes the session as "License Expired"; otherwise it builds the job from
- * its factory and runs the migration class. Every method catches and logs its own exceptions, so
- * none reach the caller.
+ * its factory and runs the migration class, then closes the session "Completed" unless a stop left
+ * the job Aborted. Every method catches and logs its own exceptions, so none reach the caller.
  */
 #region Imports
 
@@ -87,13 +87,16 @@ namespace TorroZo
                 {
                     StartMsgToOffice365Migration(strProjectGuid, strJobGuid, strSessionId, strBackupLogWriteOrNot,strTempModule);
                 }
+                // The IMAP jobs are licensed by their job type, as the IMAP wizard licenses them: the
+                // temp module (Tmx) holds a CTempModules name such as "ImapToIMAP", which
+                // GetModuleName does not know.
                 else if (strModuleName == "IMAP_TO_IMAP")
                 {
-                    StartImapToImapMigration(strProjectGuid, strJobGuid, strSessionId, strBackupLogWriteOrNot, strTempModule);
+                    StartImapToImapMigration(strProjectGuid, strJobGuid, strSessionId, strBackupLogWriteOrNot, strModuleName);
                 }
                 else if (strModuleName == "IMAP_TO_OFFICE365")
                 {
-                    StartImapToOffice365Migration(strProjectGuid, strJobGuid, strSessionId, strBackupLogWriteOrNot, strTempModule);
+                    StartImapToOffice365Migration(strProjectGuid, strJobGuid, strSessionId, strBackupLogWriteOrNot, strModuleName);
                 }
 
             }
@@ -140,7 +143,7 @@ namespace TorroZo
                 string strLicenseFile = "";
                 // After this read the licence details exist only in m_moduleWiseLicenseDetails,
                 // because the file at the licence path is deleted on the next line.
-                m_moduleWiseLicenseDetails = rdWriteLicInfo.ReadLicenseInfoFromXMLFile(strLicensePath, out strLicenseFile);
+                m_moduleWiseLicenseDetails = rdWriteLicInfo.ReadLicenseInfoFromXMLFile(strLicensePath, ref strLicenseFile);
                 File.Delete(strLicensePath);
                 DateTime dtStartTime = DateTime.Now;
                 CReadWriteJobStatus rdWrJobstatus = new CReadWriteJobStatus();
@@ -164,7 +167,7 @@ namespace TorroZo
                 // On failure the session is closed with the remark "License Expired" and the job
                 // state is reset to rsNone. On success, strRemark carries the validator's remark
                 // to the final session update.
-                if (!m_licenseValidator.CheckForExpiry(out strRemark))
+                if (!m_licenseValidator.CheckForExpiry(ref strRemark))
                 {
                     updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Completed", "License Expired");
                     rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
@@ -177,15 +180,19 @@ namespace TorroZo
                     CImapToO365Jobfactory imapFactory = new CImapToO365Jobfactory(new CProjectJobId(strProjectGuid, strJobGuid, ""));
                     // The factory reads this job's mappings and then its source filter. Each call
                     // overwrites strMessage, so only the last message is kept.
-                    var imapMapping = imapFactory.GetMappings(out strMessage);
-                    var sourceFilter = imapFactory.GetSourceFilter(out strMessage);
+                    var imapMapping = imapFactory.GetMappings(ref strMessage);
+                    var sourceFilter = imapFactory.GetSourceFilter(ref strMessage);
                     CImapToO365MigrationClass imapToO365MigClass = new CImapToO365MigrationClass(imapMapping, sourceFilter, strProjectGuid, strJobGuid, strSessionId,m_licenseValidator);
-                    imapToO365MigClass.StartMigration(out strMessage);
+                    imapToO365MigClass.StartMigration(ref strMessage);
                 }
 
-                // The session is closed as Completed with the licence remark, not with the
-                // migration's strMessage.
-                updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Completed", strRemark);
+                // A stop request leaves the job Aborted and the session "Aborted By User" (written
+                // by the engine), which the Completed close must not overwrite.
+                if (rdWrJobstatus.ReadJobStatus(strProjectGuid, strJobGuid) != EnumJobState.Aborted)
+                {
+                    updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Completed", strRemark);
+                    rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
+                }
             }
             catch (Exception ex)
             {
@@ -293,7 +300,7 @@ namespace TorroZo
                 string strLicensePath = CPathHandle.GetLicensePath();
                 ReadWriteLicenseInfo rdWriteLicInfo = new ReadWriteLicenseInfo();
                 string strLicenseFile = "";
-                m_moduleWiseLicenseDetails = rdWriteLicInfo.ReadLicenseInfoFromXMLFile(strLicensePath, out strLicenseFile);
+                m_moduleWiseLicenseDetails = rdWriteLicInfo.ReadLicenseInfoFromXMLFile(strLicensePath, ref strLicenseFile);
                 File.Delete(strLicensePath);
                 DateTime dtStartTime = DateTime.Now;
                 CReadWriteJobStatus rdWrJobstatus = new CReadWriteJobStatus();
@@ -310,7 +317,7 @@ namespace TorroZo
 
                 // An expired licence ends the run here with a "License Expired" session and job
                 // state rsNone, just as in the IMAP to Office 365 path.
-                if (!m_licenseValidator.CheckForExpiry(out strRemark))
+                if (!m_licenseValidator.CheckForExpiry(ref strRemark))
                 {
                     updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Completed", "License Expired");
                     rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
@@ -321,15 +328,21 @@ namespace TorroZo
                 if (true)
                 {
                     CImapToImapJobfactory imapFactory = new CImapToImapJobfactory(new CProjectJobId(strProjectGuid, strJobGuid, ""));
-                    var imapMapping = imapFactory.GetMappings(out strMessage);
-                    var sourceFilter = imapFactory.GetSourceFilter(out strMessage);
+                    var imapMapping = imapFactory.GetMappings(ref strMessage);
+                    var sourceFilter = imapFactory.GetSourceFilter(ref strMessage);
                     // The validator is handed to the migration class together with the mappings
                     // and the source filter.
                     CImapToImapMigrationClass imapToImapClass = new CImapToImapMigrationClass(imapMapping, sourceFilter, strProjectGuid, strJobGuid, strSessionId,m_licenseValidator);
-                    imapToImapClass.StartMigration(out strMessage);
+                    imapToImapClass.StartMigration(ref strMessage);
                 }
 
-                updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Completed", strRemark);
+                // A stop request leaves the job Aborted and the session "Aborted By User" (written
+                // by the engine), which the Completed close must not overwrite.
+                if (rdWrJobstatus.ReadJobStatus(strProjectGuid, strJobGuid) != EnumJobState.Aborted)
+                {
+                    updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Completed", strRemark);
+                    rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
+                }
             }
             catch (Exception ex)
             {
@@ -367,7 +380,7 @@ namespace TorroZo
                 string strLicensePath = CPathHandle.GetLicensePath();
                 ReadWriteLicenseInfo rdWriteLicInfo = new ReadWriteLicenseInfo();
                 string strLicenseFile = "";
-                m_moduleWiseLicenseDetails = rdWriteLicInfo.ReadLicenseInfoFromXMLFile(strLicensePath, out strLicenseFile);
+                m_moduleWiseLicenseDetails = rdWriteLicInfo.ReadLicenseInfoFromXMLFile(strLicensePath, ref strLicenseFile);
                 File.Delete(strLicensePath);
                 DateTime dtStartTime = DateTime.Now;
                 CReadWriteJobStatus rdWrJobstatus = new CReadWriteJobStatus();
@@ -388,7 +401,7 @@ namespace TorroZo
 
                 // An expired licence ends the run with a "License Expired" session and job state
                 // rsNone.
-                if (!m_licenseValidator.CheckForExpiry(out strRemark))
+                if (!m_licenseValidator.CheckForExpiry(ref strRemark))
                 {
                     updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Completed", "License Expired");
                     rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
@@ -402,29 +415,35 @@ namespace TorroZo
                     IDestinationCredtionals destCreds = new CDestination_CredtionalObject();
                     // The object created on the line above is replaced by whatever the factory
                     // returns.
-                    destCreds = msgFactory.GetDestinationCredtionals(out strMessage);
+                    destCreds = msgFactory.GetDestinationCredtionals(ref strMessage);
 
                     // The migration goes ahead only when the factory returns a
-                    // CDestination_CredtionalObject. Any other result, null included, skips
-                    // straight to the final session update.
+                    // CDestination_CredtionalObject. Any other result, null included, closes the
+                    // session as Failed.
                     if (destCreds is CDestination_CredtionalObject)
                     {
                         IDestinationConnection destConnObj = new CDestination_ConnectionObject();
                         // The connection must succeed before the source type, source list,
                         // destination folders and filter are fetched. Each fetch overwrites
                         // strMessage.
-                        if (destConnObj.Connect(destCreds, out strMessage, 10))
+                        if (destConnObj.Connect(destCreds, ref strMessage, 10))
                         {
-                            string strSourceObjectType = msgFactory.GetSourceType(out strMessage);
-                            List<ISourceObject> sourcePathDetails = msgFactory.GetSourceObjectList(out strMessage);
-                            IDestinationObject destFoldersObject = msgFactory.GetDestinationObject(out strMessage);
-                            ISourceFilter sourceFilter = msgFactory.GetSourceFilter(out strMessage);
+                            string strSourceObjectType = msgFactory.GetSourceType(ref strMessage);
+                            List<ISourceObject> sourcePathDetails = msgFactory.GetSourceObjectList(ref strMessage);
+                            IDestinationObject destFoldersObject = msgFactory.GetDestinationObject(ref strMessage);
+                            ISourceFilter sourceFilter = msgFactory.GetSourceFilter(ref strMessage);
 
-                            CMsgToOffice365MigrationClass msgToOfficeClass = new CMsgToOffice365MigrationClass();
+                            CMsgToOffice365MigrationClass msgToOfficeClass = new CMsgToOffice365MigrationClass(m_licenseValidator);
 
                             // The connected destination object is passed in, so the migration
                             // class works through this connection.
-                            msgToOfficeClass.StartMigration(sourcePathDetails, destConnObj, destFoldersObject, sourceFilter, strSourceObjectType, out strMessage, strProjectGuid, strJobGuid, strSessionId);
+                            msgToOfficeClass.StartMigration(sourcePathDetails, destConnObj, destFoldersObject, sourceFilter, strSourceObjectType, ref strMessage, strProjectGuid, strJobGuid, strSessionId);
+
+                            // The remark is the last strMessage set by any factory, connection or
+                            // migration call. A stop leaves the session "Aborted By User", which
+                            // stays.
+                            if (rdWrJobstatus.ReadJobStatus(strProjectGuid, strJobGuid) != EnumJobState.Aborted)
+                                updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Completed", strMessage);
                         }
                         else
                         {
@@ -432,13 +451,17 @@ namespace TorroZo
                             // Failed session.
                             this.m_strRemark = strMessage;
                             updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Failed", strMessage);
+                            rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
                         }
                     }
+                    else
+                    {
+                        // The job file gave no destination credentials: the session fails with
+                        // the factory's message.
+                        updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Failed", strMessage);
+                        rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
+                    }
                 }
-
-                // The remark is the last strMessage set by any factory, connection or migration
-                // call.
-                updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Completed", strMessage);
             }
             catch (Exception ex)
             {
