@@ -21,6 +21,7 @@ using ImapToImapImplementation;
 using ImapToOffice365Implementation;
 using LicensingInterface;
 using ProjectAttributes;
+using SchedulerGUI;
 
 namespace DrabeRa
 {
@@ -68,7 +69,9 @@ namespace DrabeRa
             Bitmap iconBitmap = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48));
             IntPtr hIcon = iconBitmap.GetHicon();
             Icon = Icon.FromHandle(hIcon);
-            m_SelectedModule = m_module;
+            // The main window passes Imap (IMAP to IMAP and its kin) or Webmail (the to-Office 365
+            // kinds); the wizard, the connection dialog and TrackerEXE speak the job type names.
+            m_SelectedModule = m_module == CModules.Imap ? CModules.IMAP_TO_IMAP : m_module == CModules.Webmail ? CModules.IMAP_TO_OFFICE365 : m_module;
             m_tempModule = tempModule;
             m_projectJobId = projectJobId;
             m_strLicenseFilePath = strLicenseFilePath;
@@ -84,9 +87,9 @@ namespace DrabeRa
             File.Delete(strLicenseFilePath);
             string strTempModuleName = "";
             string strModuleGuid = "";
-            // The temp module name is lowercased and mapped to a display name and a module GUID.
+            // The job type name is lowercased and mapped to the licence's display name and module GUID.
             // If nothing matches, both stay empty strings.
-            GetModuleName(tempModule.ToString().ToLower(), m_projectAttribute, ref strTempModuleName, ref strModuleGuid);
+            GetModuleName(m_SelectedModule.ToString().ToLower(), m_projectAttribute, ref strTempModuleName, ref strModuleGuid);
             // Case-insensitive match on the display name. FirstOrDefault yields null when no entry
             // matches, and the validator is then built with null.
             ModuleWiseLicenseDetails moduleLicense = m_moduleWiseLicenseDetails.Where(x => x.m_strModuleName.ToLower() == strTempModuleName.ToLower()).FirstOrDefault();
@@ -343,10 +346,10 @@ namespace DrabeRa
                     {
                         return;
                     }
-                    // bisClosed is set before Close so the closing handler does not ask for
-                    // confirmation.
-                    DialogResult = DialogResult.OK;
+                    // bisClosed is set first: Mono raises the closing event as soon as a modal
+                    // form's DialogResult is set, and the handler must not ask for confirmation.
                     bisClosed = true;
+                    DialogResult = DialogResult.OK;
                     Close();
                 }
             }
@@ -505,8 +508,8 @@ namespace DrabeRa
             {
                 if (m_nPageIndex == 0)
                 {
-                    DialogResult = DialogResult.Cancel;
                     bisClosed = true;
+                    DialogResult = DialogResult.Cancel;
                     Close();
                     return;
                 }
@@ -576,8 +579,8 @@ namespace DrabeRa
                     e.Cancel = true;
                     return;
                 }
-                DialogResult = DialogResult.OK;
                 bisClosed = true;
+                DialogResult = DialogResult.Cancel;
                 Close();
             }
             catch (Exception ex)

@@ -44,7 +44,7 @@ namespace DrabeRa
 
         #region Destination Objects
         /// <summary>
-        /// Destination-side objects, created only for ModuleImapToImap with IsImapToImap true;
+        /// Destination-side objects, created only for IMAP_TO_IMAP with IsImapToImap true;
         /// otherwise null, yet still passed to CImapLoadingBar in the source branch.
         /// </summary>
         IDestinationCredtionals m_DestinationCredtionals;
@@ -115,7 +115,7 @@ namespace DrabeRa
             this.Text = strMessageTitle + "( IMAP Login )";
             string sPath = Path.GetDirectoryName(Application.ExecutablePath);
 
-            if (modules == CCommonClass.CModules.ModuleImapToImap)
+            if (modules == CCommonClass.CModules.IMAP_TO_IMAP)
             {
                 if (IsImapToImap)
                 {
@@ -146,7 +146,7 @@ namespace DrabeRa
                     m_CredtionalPath = sPath + @"\ISSettings.xml";
                 }
             }
-            else if (modules == CCommonClass.CModules.ModuleISToOffice365)
+            else if (modules == CCommonClass.CModules.IMAP_TO_OFFICE365)
             {
                 // This module only creates source objects; IsImapToImap is not consulted here, so
                 // if it is true the destination fields stay null.
@@ -240,11 +240,11 @@ namespace DrabeRa
                         oForm.GetError(ref sErrorMessage);
 
 
-                        // Any error text is replaced with one generic message and the dialog stays
-                        // open for correction.
+                        // The server's refusal follows a generic line, and the dialog stays open
+                        // for correction.
                         if (!string.IsNullOrEmpty(sErrorMessage))
                         {
-                            string sValidCredentialMessage = "Please provide valid credentials.";
+                            string sValidCredentialMessage = "Please provide valid credentials.\r\n" + sErrorMessage;
                             MessageBox.Show(sValidCredentialMessage, m_projectAttribute.GetMessageTitle(),
                                MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         }
@@ -284,7 +284,7 @@ namespace DrabeRa
 
                         if (!string.IsNullOrEmpty(sErrorMessage))
                         {
-                            string sValidCredentialMessage = "Please provide valid credentials.";
+                            string sValidCredentialMessage = "Please provide valid credentials.\r\n" + sErrorMessage;
                             MessageBox.Show(sValidCredentialMessage, m_projectAttribute.GetMessageTitle(),
                                MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         }
