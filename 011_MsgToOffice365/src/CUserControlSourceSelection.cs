@@ -768,6 +768,9 @@ namespace MsgToOffice365
         {
             try
             {
+                // placeholder nodes carry no folder object and stay unticked
+                if (treeNode.Text == "...")
+                    return;
                 if (treeNode.Parent == null)
                 {
                     foreach (TreeNode ChildTNode in treeNode.Nodes)
