@@ -22,6 +22,8 @@ namespace PstToOffice365
             this.btnImportCsv = new System.Windows.Forms.Button();
             this.label1 = new System.Windows.Forms.Label();
             this.btnExportUser = new System.Windows.Forms.Button();
+            this.btnGroupList = new System.Windows.Forms.Button();
+            this.btnDownloadSampleCsv = new System.Windows.Forms.Button();
             this.SelectUser = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.UserName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.UserEmailId = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -118,6 +120,26 @@ namespace PstToOffice365
             this.btnExportUser.UseVisualStyleBackColor = true;
             this.btnExportUser.Click += new System.EventHandler(this.btnExportUser_Click);
             // 
+            // btnGroupList
+            // 
+            this.btnGroupList.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.btnGroupList.Location = new System.Drawing.Point(392, 28);
+            this.btnGroupList.Name = "btnGroupList";
+            this.btnGroupList.Size = new System.Drawing.Size(100, 23);
+            this.btnGroupList.TabIndex = 12;
+            this.btnGroupList.Text = "Get Group Mailbox";
+            this.btnGroupList.Click += new System.EventHandler(this.btnGroupList_Click);
+            // 
+            // btnDownloadSampleCsv
+            // 
+            this.btnDownloadSampleCsv.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.btnDownloadSampleCsv.Location = new System.Drawing.Point(331, 214);
+            this.btnDownloadSampleCsv.Name = "btnDownloadSampleCsv";
+            this.btnDownloadSampleCsv.Size = new System.Drawing.Size(91, 23);
+            this.btnDownloadSampleCsv.TabIndex = 13;
+            this.btnDownloadSampleCsv.Text = "Sample CSV";
+            this.btnDownloadSampleCsv.Click += new System.EventHandler(this.btnDownloadSampleCsv_Click);
+            // 
             // SelectUser
             // 
             this.SelectUser.FillWeight = 50F;
@@ -145,6 +167,8 @@ namespace PstToOffice365
             this.BackColor = System.Drawing.Color.White;
             this.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.Controls.Add(this.btnExportUser);
+            this.Controls.Add(this.btnGroupList);
+            this.Controls.Add(this.btnDownloadSampleCsv);
             this.Controls.Add(this.label1);
             this.Controls.Add(this.btnImportCsv);
             this.Controls.Add(this.btnlistMailbox);
@@ -167,6 +191,8 @@ namespace PstToOffice365
         private System.Windows.Forms.Button btnImportCsv;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Button btnExportUser;
+        private System.Windows.Forms.Button btnGroupList;
+        private System.Windows.Forms.Button btnDownloadSampleCsv;
         private System.Windows.Forms.DataGridViewCheckBoxColumn SelectUser;
         private System.Windows.Forms.DataGridViewTextBoxColumn UserName;
         private System.Windows.Forms.DataGridViewTextBoxColumn UserEmailId;

@@ -175,7 +175,7 @@ namespace PstToOffice365
             }
         }
         /// <summary>
-        /// Same flow as the user button, but it passes "GroupMailBox" to the loading form and reads
+        /// Same flow as the user button, but it passes "GroupMailbox" to the loading form and reads
         /// groups back through ReturnGroupMailbox.
         /// </summary>
         private void btnGroupList_Click(object sender, EventArgs e)
@@ -184,7 +184,7 @@ namespace PstToOffice365
             {
                 if ((!string.IsNullOrEmpty(m_CredtionalInfo.AccessToken)))
                 {
-                    string strType = "GroupMailBox";
+                    string strType = "GroupMailbox";
                     string strErrors = "";
                     Cloadingform objloadingform = new Cloadingform(strType, m_CredtionalInfo, null, m_projectAttribute);
                     objloadingform.ShowDialog();
@@ -245,7 +245,7 @@ namespace PstToOffice365
 
                 foreach (CGroupProperty user in mailboxGrouprlist)
                 {
-                    // The stored Type is "Group", not the "GroupMailBox" string passed to the
+                    // The stored Type is "Group", not the "GroupMailbox" string passed to the
                     // loading form.
                     CDestination cDestination = new CDestination()
                     {
@@ -495,7 +495,8 @@ namespace PstToOffice365
         }
 
         /// <summary>
-        /// Writes a one-cell CSV with the header "User Mailbox(es)" into a folder the user picks.
+        /// Writes a CSV holding only the header import expects ("User Name", "User Principal Name")
+        /// into a folder the user picks.
         /// The file name carries a UTC timestamp down to seconds, so repeated clicks make separate
         /// files.
         /// </summary>
@@ -527,8 +528,8 @@ namespace PstToOffice365
                         using (var csv = new CsvWriter(mystreamwriter, sourceconf))
                         {
 
-                            string strhead = "User Mailbox(es)";
-                            csv.WriteField(strhead);
+                            csv.WriteField("User Name");
+                            csv.WriteField("User Principal Name");
 
                             csv.NextRecord();
 
@@ -614,7 +615,7 @@ namespace PstToOffice365
                                     }
                                     else
                                     {
-                                        if (user.UserMailId.ToLower() != "user principal name")
+                                        if (user.UserMailId?.ToLower() != "user principal name")
                                         {
                                             MessageBox.Show("CSV file is not in proper format.", this.m_strMessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                             // Breaking on a bad header leaves lstimportuser empty,
@@ -622,7 +623,7 @@ namespace PstToOffice365
                                             break;
 
                                         }
-                                        if (user.UserName.ToLower() != "user name")
+                                        if (user.UserName?.ToLower() != "user name")
                                         {
 
                                             MessageBox.Show("CSV file is not in proper format.", this.m_strMessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

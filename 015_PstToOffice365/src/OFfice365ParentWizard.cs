@@ -19,6 +19,7 @@ using CCommonClass;
 using Microsoft.Win32.TaskScheduler;
 using ProjectAttributes;
 using ReadWriteXml;
+using SchedulerGUI;
 
 namespace PstToOffice365
 {
@@ -82,7 +83,7 @@ namespace PstToOffice365
             m_formPages = new UserControl[] { new CSourceUserControl(m_projectAttribute),
                                           new CSourceMappingUserControl(m_MappedList),
                                           new CReviewSelectedFolderUserControl(m_MappedList),
-                                          new CSchedulerUserControl() };
+                                          new CScheduleUserControl(m_projectAttribute.GetMessageTitle()) };
             m_SelectedModule = m_module;
             m_Licensing = new LicensingInterface.CObveZaLicensing();
             // Needs m_projectAttribute and m_Licensing already assigned, because it reads module
@@ -223,7 +224,7 @@ namespace PstToOffice365
                 }
                 else if (m_nPageIndex == 3)
                 {
-                    CSchedulerUserControl schedulerUserControl = (CSchedulerUserControl)m_formPages[3];
+                    CScheduleUserControl schedulerUserControl = (CScheduleUserControl)m_formPages[3];
                     CJobScheduleInfo jobScheduleInfo = new CJobScheduleInfo()
                     {
                         DeleteStatus = "",
@@ -239,7 +240,7 @@ namespace PstToOffice365
                     {
                         JobName = m_projectJobId.m_strJobName,
                         JobGuid = m_projectJobId.m_strJobId,
-                        CloudService = m_SelectedModule.ToString(),
+                        CloudService = "PSTOST_To_OFFICE365",
                         DeleteStatus = "",
                     };
                     var readWriteProjectJob = new CReadWriteProjectJobs();
@@ -253,8 +254,8 @@ namespace PstToOffice365
                     }
                     // bisClosed is set first so this programmatic close skips the confirmation
                     // prompt.
-                    this.DialogResult = DialogResult.OK;
                     bisClosed = true;
+                    this.DialogResult = DialogResult.OK;
                     this.Close();
                 }
 
@@ -411,15 +412,12 @@ namespace PstToOffice365
                 if (m_MappedList.Count > 0)
                 {
                     int nMappedListCount = m_MappedList.Count;
-                    for (int nCount = 0; nCount >= nMappedListCount; nCount++)
+                    for (int nCount = 0; nCount < m_MappedList.Count; nCount++)
                     {
-                        if (m_MappedList.Count >= nMappedListCount)
+                        m_MappedList[nCount].SourceDetail.Folders = m_MappedList[nCount].SourceDetail.Folders.Where(x => x.bIncluded == true).ToList();
+                        if (m_MappedList[nCount].SourceDetail.Folders.Count == 0)
                         {
-                            m_MappedList[nCount].SourceDetail.Folders = m_MappedList[nCount].SourceDetail.Folders.Where(x => x.bIncluded == true).ToList();
-                            if (m_MappedList[nCount].SourceDetail.Folders.Count < 0)
-                            {
-                                m_MappedList.Remove(m_MappedList[nCount]);
-                            }
+                            m_MappedList.Remove(m_MappedList[nCount--]);
                         }
 
 
@@ -452,8 +450,8 @@ namespace PstToOffice365
             {
                 if (m_nPageIndex == 0)
                 {
-                    this.DialogResult = DialogResult.Cancel;
                     bisClosed = true;
+                    this.DialogResult = DialogResult.Cancel;
                     this.Close();
                     return;
                 }
@@ -540,10 +538,10 @@ namespace PstToOffice365
                     e.Cancel = true;
                     return;
                 }
-                // Answering Yes lets the close go ahead with DialogResult set to OK and bisClosed
-                // set.
-                this.DialogResult = DialogResult.OK;
+                // Answering Yes lets the close go ahead with DialogResult set to Cancel and
+                // bisClosed set.
                 bisClosed = true;
+                this.DialogResult = DialogResult.Cancel;
                 this.Close();
             }
             catch (Exception ex)
@@ -563,7 +561,7 @@ namespace PstToOffice365
         {
             try
             {
-                CSchedulerUserControl schedulerUserControl = (CSchedulerUserControl)m_formPages[3];
+                CScheduleUserControl schedulerUserControl = (CScheduleUserControl)m_formPages[3];
                 var trigger = schedulerUserControl.GetTrigger();
                 using (TaskService ts = new TaskService())
                 {
