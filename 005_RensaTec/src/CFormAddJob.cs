@@ -84,14 +84,14 @@ namespace RensaTec
         }
 
         /// <summary>
-        /// When the icon index equals EnumProject.EmailMigrator, every migration option except PST
-        /// and OST is hidden.
+        /// When the icon index is the PST-only edition (KernelImportPstToOffice365Pro), every
+        /// migration option except PST and OST is hidden.
         /// </summary>
         private void ChangeUI()
         {
             try
             {
-                if (m_projectAttribute.GetIconIndex() == EnumProject.EmailMigrator)
+                if (m_projectAttribute.GetIconIndex() == EnumProject.KernelImportPstToOffice365Pro)
                 {
                     rbmsgOffice365.Visible = false;
                     rbemlOffice365.Visible = false;
@@ -126,8 +126,7 @@ namespace RensaTec
         }
         /// <summary>
         /// Checks the radio button that matches tempModules. All options share panel1, so checking
-        /// one unchecks the others. A value with no matching branch leaves nothing checked, and
-        /// GetCheckModule then falls back to PST.
+        /// one unchecks the others. A value with no matching branch checks PST.
         /// </summary>
         private void setModule(CModules modules, CTempModules tempModules)
         {
@@ -181,7 +180,12 @@ namespace RensaTec
                 {
                     rbGmailtoOffice365.Checked = true;
                 }
-
+                else
+                {
+                    // Any other value (CNONE from the job list, ms_365 from the main window)
+                    // shows the PST choice that GetCheckModule falls back to.
+                    rbpstOffice365.Checked = true;
+                }
 
             }
             catch (Exception ex)

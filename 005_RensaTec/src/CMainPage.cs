@@ -159,6 +159,7 @@ namespace RensaTec
             // Logging starts switched on, which matches the tick image the designer puts on the
             // Log Settings item.
             m_logSetting.IsLogSetting = true;
+            logSettingsToolStripMenuItem.Checked = true;
 
             // ChangeUi gets the theme index so the home page can adjust its own layout before it
             // is placed in the content panel.
@@ -192,7 +193,12 @@ namespace RensaTec
                 this.Size = new System.Drawing.Size(nWidth, nHeight);
             }
             else
+            {
+                // The bounds fit the window to the screen where no window manager maximises it
+                // (an X display without one).
+                this.Bounds = Screen.PrimaryScreen.WorkingArea;
                 this.WindowState = FormWindowState.Maximized;
+            }
             // Loading projects last means the tree is filled after the image list and theme are in
             // place.
             ReloadProjectNode();
@@ -852,6 +858,8 @@ namespace RensaTec
                     logSettingsToolStripMenuItem.Image = imageList.Images[3];
                     m_logSetting.IsLogSetting = true;
                 }
+                // The check mark shows the state where the tick image is a blank placeholder.
+                logSettingsToolStripMenuItem.Checked = m_logSetting.IsLogSetting;
 
             }
             catch (Exception ex)
@@ -939,12 +947,12 @@ namespace RensaTec
             {
                 string strReqFile = "";
 
-                // strReqFile is filled by reference but not read afterwards.
-                m_Licensing.ActivateLicense(m_projectAttribute.GetMessageTitle(), m_projectAttribute.GetLicenseIndex(), ref strReqFile);
-                
-                // Set before the restart so the closing prompt is skipped; the restart happens
-                // whenever ActivateLicense returns without throwing, whatever the activation
-                // result.
+                // strReqFile is filled by reference but not read afterwards. A refused activation
+                // has told the user why and leaves the window as it is.
+                if (!m_Licensing.ActivateLicense(m_projectAttribute.GetMessageTitle(), m_projectAttribute.GetLicenseIndex(), ref strReqFile))
+                    return;
+
+                // Set before the restart so the closing prompt is skipped.
                 b_isClosed = true;
                 Application.Restart();
             }
@@ -972,7 +980,7 @@ namespace RensaTec
                 // Two EnumProject values get all ten modules, in a different order from
                 // writeInFile; the third value handled below gets only the PST module; any other
                 // value sends an empty list.
-                if (m_projectAttribute.GetIconIndex() == EnumProject.kernelEmailMigrator || m_projectAttribute.GetIconIndex() == EnumProject.obveZa)
+                if (m_projectAttribute.GetIconIndex() == EnumProject.KernelEmailMigrator || m_projectAttribute.GetIconIndex() == EnumProject.JalratiaMailboxMigration)
                 {
                     lIModule.Add(m_projectAttribute.GetPst_OFfice365ModuleName());
                     lIModule.Add(m_projectAttribute.GetMsg_Office365ModuleName());
@@ -986,7 +994,7 @@ namespace RensaTec
                     lIModule.Add(m_projectAttribute.GetZoho_GmailModuleName());
                     
                 }
-                else if (m_projectAttribute.GetIconIndex() == EnumProject.obveZaOfflineEdition)
+                else if (m_projectAttribute.GetIconIndex() == EnumProject.KernelImportPstToOffice365Pro)
                 {
                     lIModule.Add(m_projectAttribute.GetPst_OFfice365ModuleName());
                 }
@@ -1096,7 +1104,7 @@ namespace RensaTec
                 // strGSuitelicociobo is passed by reference but not used after the call.
                 List<ModuleWiseLicenseDetails> li = m_ReadWriteLicenseInfo.ReadLicenseInfoFromXMLFile(ReadWriteXml.CPathHandle.GetLicensePath(), ref strGSuitelicociobo);
                 // The file is removed after reading, so each call starts from a fresh write.
-                File.Delete(ReadWriteXml.CPathHandle.GetLicensePath());
+                System.IO.File.Delete(ReadWriteXml.CPathHandle.GetLicensePath());
                 // Only the first module's entry decides the text; an empty list makes li[0] throw
                 // and the method returns an empty string.
                 if (li[0].m_iSoftwareVersion == 3)

@@ -240,14 +240,16 @@ namespace RensaTec
         }
 
         /// <summary>
-        /// File sources all pass CModules.FILE_PST and are told apart by the CTempModules value:
-        /// TEMP_NONE here, and TEMP_OST, TEMP_MSG and TEMP_EML on the other file tiles.
+        /// Each tile passes the parent and child module that CFormAddJob.GetCheckModule gives for
+        /// its migration type, so the dialog opens with that type chosen: Office365 for PST and
+        /// OST, Msg for MSG and EML, Webmail for the sources going to Office 365, Imap for the
+        /// Gmail and Zoho destinations.
         /// </summary>
         private void pictureBoxPstMigration_Click(object sender, EventArgs e)
         {
             try
             {
-                AddJob(CModules.FILE_PST, CTempModules.TEMP_NONE);
+                AddJob(CModules.Office365, CTempModules.PstToOffice365);
             }
             catch (Exception ex)
             {
@@ -265,7 +267,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(CModules.FILE_PST, CTempModules.TEMP_OST);
+                AddJob(CModules.Office365, CTempModules.OstToOffice365);
             }
             catch (Exception ex)
             {
@@ -283,7 +285,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(CModules.FILE_PST, CTempModules.TEMP_MSG);
+                AddJob(CModules.Msg, CTempModules.MsgToOffice365);
             }
             catch (Exception ex)
             {
@@ -301,7 +303,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(CModules.FILE_PST, CTempModules.TEMP_EML);
+                AddJob(CModules.Msg, CTempModules.EmlToOffice365);
             }
             catch (Exception ex)
             {
@@ -316,14 +318,13 @@ namespace RensaTec
         }
 
         /// <summary>
-        /// The first destination tile sends the same pair as the PST source tile, FILE_PST with
-        /// TEMP_NONE.
+        /// The first destination tile sends the same pair as the PST source tile.
         /// </summary>
         private void pictureBox1_Click(object sender, EventArgs e)
         {
             try
             {
-                AddJob(CModules.FILE_PST, CTempModules.TEMP_NONE);
+                AddJob(CModules.Office365, CTempModules.PstToOffice365);
             }
             catch (Exception ex)
             {
@@ -338,15 +339,14 @@ namespace RensaTec
         }
 
         /// <summary>
-        /// The other destination tiles all pass CModules.CLOUD_OFFICE365 and differ only by
-        /// CTempModules: TEMP_OFFICE365 here, TEMP_DEST_GMAIL for pbdesgmail and TEMP_DEST_ZOHO for
-        /// pbdeszoho.
+        /// The Office 365 destination of online sources opens IMAP to Office 365; pbdesgmail and
+        /// pbdeszoho open Zoho to Gmail and Gmail to Zoho.
         /// </summary>
         private void pictureBoxDestEmlMigration_Click(object sender, EventArgs e)
         {
             try
             {
-                AddJob(CModules.CLOUD_OFFICE365, CTempModules.TEMP_OFFICE365);
+                AddJob(CModules.Webmail, CTempModules.ImapToOffice365);
             }
             catch (Exception ex)
             {
@@ -361,14 +361,13 @@ namespace RensaTec
         }
 
         /// <summary>
-        /// Online source tiles all pass CModules.IMAP, with TEMP_IMAP here and TEMP_GMAIL,
-        /// TEMP_WEBMAIL, TEMP_ZOHO and TEMP_GODADDY on the tiles that follow.
+        /// Online source tiles open their source's migration to Office 365.
         /// </summary>
         private void pictureBoxImaplMigration_Click(object sender, EventArgs e)
         {
             try
             {
-                AddJob(CModules.IMAP, CTempModules.TEMP_IMAP);
+                AddJob(CModules.Webmail, CTempModules.ImapToOffice365);
             }
             catch (Exception ex)
             {
@@ -386,7 +385,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(CModules.IMAP, CTempModules.TEMP_GMAIL);
+                AddJob(CModules.Webmail, CTempModules.GmailToOffice365);
             }
             catch (Exception ex)
             {
@@ -404,7 +403,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(CModules.IMAP, CTempModules.TEMP_WEBMAIL);
+                AddJob(CModules.Webmail, CTempModules.WebmailToOffice365);
             }
             catch (Exception ex)
             {
@@ -422,7 +421,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(CModules.IMAP, CTempModules.TEMP_ZOHO);
+                AddJob(CModules.Webmail, CTempModules.ZohoToOffice365);
             }
             catch (Exception ex)
             {
@@ -440,7 +439,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(CModules.IMAP, CTempModules.TEMP_GODADDY);
+                AddJob(CModules.Webmail, CTempModules.GoDaddyWebmailToOffice365);
             }
             catch (Exception ex)
             {
@@ -458,7 +457,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(CModules.CLOUD_OFFICE365, CTempModules.TEMP_DEST_GMAIL);
+                AddJob(CModules.Imap, CTempModules.ZohoToGmail);
             }
             catch (Exception ex)
             {
@@ -480,7 +479,7 @@ namespace RensaTec
         {
             try
             {
-                AddJob(CModules.CLOUD_OFFICE365, CTempModules.TEMP_DEST_ZOHO);
+                AddJob(CModules.Imap, CTempModules.GmailToZoho);
             }
             catch (Exception ex)
             {

@@ -497,7 +497,6 @@ namespace RensaTec
             dataGridViewCellStyle8.SelectionBackColor = System.Drawing.Color.White;
             dataGridViewCellStyle8.SelectionForeColor = System.Drawing.Color.Black;
             this.dataGridViewMigrationSummary.RowsDefaultCellStyle = dataGridViewCellStyle8;
-            this.dataGridViewMigrationSummary.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.ColumnHeaderSelect;
             this.dataGridViewMigrationSummary.Size = new System.Drawing.Size(1240, 168);
             this.dataGridViewMigrationSummary.TabIndex = 10;
             this.dataGridViewMigrationSummary.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridViewMigrationSummary_CellClick);
@@ -600,7 +599,6 @@ namespace RensaTec
             dataGridViewCellStyle10.SelectionBackColor = System.Drawing.Color.White;
             dataGridViewCellStyle10.SelectionForeColor = System.Drawing.Color.Black;
             this.dataGridViewMigrationDetails.RowsDefaultCellStyle = dataGridViewCellStyle10;
-            this.dataGridViewMigrationDetails.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.ColumnHeaderSelect;
             this.dataGridViewMigrationDetails.Size = new System.Drawing.Size(1240, 191);
             this.dataGridViewMigrationDetails.TabIndex = 11;
             // 
@@ -828,6 +826,9 @@ namespace RensaTec
             this.splitContainer2.Panel2.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.splitContainer2)).EndInit();
             this.splitContainer2.ResumeLayout(false);
+            // Set once the columns are NotSortable: Mono checks this at once, not at EndInit.
+            this.dataGridViewMigrationSummary.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.ColumnHeaderSelect;
+            this.dataGridViewMigrationDetails.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.ColumnHeaderSelect;
             ((System.ComponentModel.ISupportInitialize)(this.dataGridViewMigrationSummary)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridViewMigrationDetails)).EndInit();
             this.panel7.ResumeLayout(false);

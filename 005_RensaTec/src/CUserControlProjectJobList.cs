@@ -146,60 +146,26 @@ namespace RensaTec
         }
 
         /// <summary>
-        /// Decides the state shown for a job. If the job has a scheduled task, the scheduler's
-        /// state name is compared with Completed, and any other state is replaced by the stored job
-        /// status. If no task is found or anything throws, the method reports Completed. Because of
-        /// that, callers treat an unknown job as finished: buttons go to the finished layout and
-        /// Stop writes nothing.
+        /// Decides the state shown for a job: the one stored in JobStatus.xml, which the backends
+        /// write and read. Task Scheduler only tells whether a run is alive (it has no Completed
+        /// state): when the stored state still says Running or Paused but the job's task no longer
+        /// runs, the run ended without closing its session, so CheckLastSessionStatus marks that
+        /// session and the state it then stores is shown. If anything throws, Completed is
+        /// reported.
         /// </summary>
         private EnumJobState GetJobStatus(string strProjectId, string strJobId)
         {
             try
             {
-                string strTaskState = "";
-                bool bValue = false;
-                // FindTask with false looks only in the scheduler's root folder for a task named
-                // by the job GUID. Both the service and the task are disposed before any status
-                // file is read.
-                using (TaskService ts = new TaskService())
+                CReadWriteJobStatus readWriteJobStatus = new CReadWriteJobStatus();
+                EnumJobState state = readWriteJobStatus.ReadJobStatus(m_strProjectGuid, strJobId);
+                if ((state == EnumJobState.Running || state == EnumJobState.Paused) && !IsTaskRunning(strJobId))
                 {
-                    using (Microsoft.Win32.TaskScheduler.Task task = ts.FindTask(strJobId, false))
-                    {
-                        if (task != null)
-                        {
-                            var taskStatus = task.State;
-                            strTaskState = taskStatus.ToString();
-                            bValue = true;
-                        }
-                    }
+                    TrackUnExpectedCondition.CLastExe trackLastExe = new TrackUnExpectedCondition.CLastExe();
+                    trackLastExe.CheckLastSessionStatus(m_strProjectGuid, strJobId);
+                    state = readWriteJobStatus.ReadJobStatus(m_strProjectGuid, strJobId);
                 }
-
-                // bValue is set only when a task was found. Without one, control falls through to
-                // the Completed default at the end.
-                if (bValue)
-                {
-                    if (strTaskState == EnumJobState.Completed.ToString())
-                    {
-                        CReadWriteJobStatus readWriteJobStatus = new CReadWriteJobStatus();
-                        // When the scheduler says finished but the stored status disagrees,
-                        // CheckLastSessionStatus is run on the last session for this job before
-                        // Completed is returned.
-                        if (readWriteJobStatus.ReadJobStatus(m_strProjectGuid, strJobId).ToString() != strTaskState)
-                        {
-                            TrackUnExpectedCondition.CLastExe trackLastExe = new TrackUnExpectedCondition.CLastExe();
-                            trackLastExe.CheckLastSessionStatus(m_strProjectGuid, strJobId);
-                        }
-
-                        return EnumJobState.Completed;
-                    }
-                    else
-                    {
-                        // For any scheduler state other than Completed, the stored job status is
-                        // what gets shown, so Paused, Aborted, Running and LicenseLimitExceed come
-                        // from that store.
-                        return new CReadWriteJobStatus().ReadJobStatus(m_strProjectGuid, strJobId);
-                    }
-                }
+                return state;
             }
             catch (Exception ex)
             {
@@ -212,8 +178,47 @@ namespace RensaTec
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
             }
-            // Reached when no scheduled task exists or an exception was logged.
             return EnumJobState.Completed;
+        }
+
+        /// <summary>
+        /// True while the job's scheduled task (named by the job GUID) has a run in progress.
+        /// </summary>
+        private bool IsTaskRunning(string strJobId)
+        {
+            using (TaskService ts = new TaskService())
+            {
+                using (Microsoft.Win32.TaskScheduler.Task task = ts.FindTask(strJobId, false))
+                {
+                    return task != null && task.State == TaskState.Running;
+                }
+            }
+        }
+
+        /// <summary>
+        /// A job with no run to pause or stop: Completed, or stopped (Aborted) once its task has
+        /// ended. The buttons and menu items take the finished layout for it: Start and Remove.
+        /// </summary>
+        private bool IsJobFinished(EnumJobState state, string strJobId)
+        {
+            return state == EnumJobState.Completed || (state == EnumJobState.Aborted && !IsTaskRunning(strJobId));
+        }
+
+        /// <summary>
+        /// The State column's text. The engines' spellings share the state values, so the enum's
+        /// own name would be any of them ("InProgress", "PAUSE"); LicenseLimitExceed is shown as a
+        /// missing internet connection.
+        /// </summary>
+        private static string GetStatusText(EnumJobState state)
+        {
+            switch (state)
+            {
+                case EnumJobState.Running: return "Running";
+                case EnumJobState.Paused: return "Paused";
+                case EnumJobState.Aborted: return "Stopped";
+                case EnumJobState.LicenseLimitExceed: return "There is no internet connection.";
+                default: return state == EnumJobState.Completed ? "Completed" : "Waiting";
+            }
         }
 
         /// <summary>
@@ -299,7 +304,7 @@ namespace RensaTec
                 string strTask = dataGridShowAllJobs.Rows[nSelectedRow].Tag.ToString();
 
                 var readStatus = GetJobStatus(m_strProjectGuid, strTask);
-                var strJobStatus = readStatus.ToString();
+                var strJobStatus = GetStatusText(readStatus);
 
                 // LicenseLimitExceed is shown to the user as a missing internet connection here
                 // and in every other place that refreshes the State cell.
@@ -310,22 +315,23 @@ namespace RensaTec
 
                 dataGridShowAllJobs.Rows[nSelectedRow].Cells[3].Value = strJobStatus;
 
-                if (readStatus == EnumJobState.Completed || readStatus == EnumJobState.LicenseLimitExceed)
+                if (IsJobFinished(readStatus, strTask) || readStatus == EnumJobState.LicenseLimitExceed)
                 {
                     return;
                 }
 
                 // Column 3 is the State column. It is set straight to the new label so the user
-                // sees the change before the next refresh.
+                // sees the change before the next refresh. The write goes to the right-clicked
+                // row's job, which need not be the selected one.
                 if (readStatus == EnumJobState.Running)
                 {
-                    new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Paused, m_strProjectGuid, m_strJobId);
-                    dataGridShowAllJobs.Rows[nSelectedRow].Cells[3].Value = "Pause";
+                    new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Paused, m_strProjectGuid, strTask);
+                    dataGridShowAllJobs.Rows[nSelectedRow].Cells[3].Value = GetStatusText(EnumJobState.Paused);
                 }
                 else
                 {
-                    new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Resumed, m_strProjectGuid, m_strJobId);
-                    dataGridShowAllJobs.Rows[nSelectedRow].Cells[3].Value = "Running";
+                    new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Resumed, m_strProjectGuid, strTask);
+                    dataGridShowAllJobs.Rows[nSelectedRow].Cells[3].Value = GetStatusText(EnumJobState.Running);
                 }
             }
             catch (Exception ex)
@@ -367,9 +373,8 @@ namespace RensaTec
         }
 
         /// <summary>
-        /// Context-menu stop. After the user confirms, an unfinished job is marked Aborted in the
-        /// stored status; a Completed job is left alone. The enum value itself is put into the
-        /// State cell of the selected row.
+        /// Context-menu stop of the right-clicked row. After the user confirms, an unfinished job is
+        /// marked Aborted in the stored status; a finished job is left alone.
         /// </summary>
         private void stopJobToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -382,16 +387,15 @@ namespace RensaTec
                     return;
                 }
 
-                // The status and the write both use m_strJobId, the job of the selected row, so
-                // the row is expected to be selected as well as right-clicked.
-                var readStatus = GetJobStatus(m_strProjectGuid, m_strJobId);
-                var strJobStatus = readStatus.ToString();
+                // nSelectedRow is the row right-clicked before the menu opened.
+                string strTask = dataGridShowAllJobs.Rows[nSelectedRow].Tag.ToString();
+                var readStatus = GetJobStatus(m_strProjectGuid, strTask);
 
-                dataGridShowAllJobs.SelectedRows[0].Cells[3].Value = readStatus;
+                dataGridShowAllJobs.Rows[nSelectedRow].Cells[3].Value = GetStatusText(readStatus);
 
-                if (readStatus != EnumJobState.Completed)
+                if (!IsJobFinished(readStatus, strTask))
                 {
-                    new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Aborted, m_strProjectGuid, m_strJobId);
+                    new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Aborted, m_strProjectGuid, strTask);
                 }
 
             }
@@ -541,21 +545,22 @@ namespace RensaTec
             try
             {
                 // Clearing the current cell (SetProjectId, Load, ShowAllProjectJobs) also raises
-                // this event. With nothing selected there is no job to show.
-                if (dataGridShowAllJobs.SelectedRows.Count == 0)
+                // this event. With no current row there is no job to show. The current row, not
+                // the selection, is read: Mono raises this event before it moves the selection.
+                if (dataGridShowAllJobs.CurrentRow == null)
                 {
                     return;
                 }
 
-                m_strJobId = dataGridShowAllJobs.SelectedRows[0].Tag.ToString();
+                m_strJobId = dataGridShowAllJobs.CurrentRow.Tag.ToString();
                 var readStatus = GetJobStatus(m_strProjectGuid, m_strJobId);
-                var strJobStatus = readStatus.ToString();
+                var strJobStatus = GetStatusText(readStatus);
                 if (readStatus == EnumJobState.LicenseLimitExceed)
                 {
                     strJobStatus = "There is no internet connection.";
                 }
 
-                dataGridShowAllJobs.SelectedRows[0].Cells[3].Value = strJobStatus;
+                dataGridShowAllJobs.CurrentRow.Cells[3].Value = strJobStatus;
 
                 // GetJobCloudService returns null for a job missing from the project's job list,
                 // which matches none of the branches below, so the lower grids are left as they
@@ -737,7 +742,7 @@ namespace RensaTec
                 CReadWriteFolderMigrationSummary readWriteFolderMigrationSummary = new CReadWriteFolderMigrationSummary();
                 // GetJobStatus returns Completed for a job with no scheduled task, so such a job
                 // also gets the finished layout.
-                if (readStatus == EnumJobState.Completed)
+                if (IsJobFinished(readStatus, m_strJobId))
                 {
                     migratingFolderDetailsList = readWriteFolderMigrationSummary.ReadLastMigrationSummaryDetails(m_strProjectGuid, m_strJobId);
 
@@ -818,7 +823,7 @@ namespace RensaTec
                     string strTask = dataGridShowAllJobs.Rows[nSelectedRow].Tag.ToString();
 
                     var readStatus = GetJobStatus(m_strProjectGuid, strTask);
-                    var strJobStatus = readStatus.ToString();
+                    var strJobStatus = GetStatusText(readStatus);
 
                     if (readStatus == EnumJobState.LicenseLimitExceed)
                     {
@@ -828,7 +833,7 @@ namespace RensaTec
                     dataGridShowAllJobs.Rows[nSelectedRow].Cells[3].Value = strJobStatus;
 
                     // A finished job can be started or removed, but not paused or stopped.
-                    if (readStatus == EnumJobState.Completed)
+                    if (IsJobFinished(readStatus, strTask))
                     {
                         pauseToolStripMenuItem.Text = "Pause";
                         pauseToolStripMenuItem.Enabled = false;
@@ -961,7 +966,7 @@ namespace RensaTec
                 }
 
                 var readStatus = GetJobStatus(m_strProjectGuid, m_strJobId);
-                var strJobStatus = readStatus.ToString();
+                var strJobStatus = GetStatusText(readStatus);
                 if (readStatus == EnumJobState.LicenseLimitExceed)
                 {
                     strJobStatus = "There is no internet connection.";
@@ -971,7 +976,7 @@ namespace RensaTec
 
                 // A job that finished since the buttons were last set gets the finished layout
                 // instead of a pause or resume write.
-                if (readStatus == EnumJobState.Completed)
+                if (IsJobFinished(readStatus, m_strJobId))
                 {
                     btnPauseResume.Text = "Pause";
                     btnPauseResume.Image = imageList.Images[0];
@@ -1000,14 +1005,14 @@ namespace RensaTec
                     btnPauseResume.Image = imageList.Images[1];
 
                     new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Paused, m_strProjectGuid, m_strJobId);
-                    dataGridShowAllJobs.SelectedRows[0].Cells[3].Value = "Pause";
+                    dataGridShowAllJobs.SelectedRows[0].Cells[3].Value = GetStatusText(EnumJobState.Paused);
                 }
                 else
                 {
                     btnPauseResume.Text = "Pause";
                     btnPauseResume.Image = imageList.Images[0];
                     new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Resumed, m_strProjectGuid, m_strJobId);
-                    dataGridShowAllJobs.SelectedRows[0].Cells[3].Value = "Running";
+                    dataGridShowAllJobs.SelectedRows[0].Cells[3].Value = GetStatusText(EnumJobState.Running);
                 }
 
             }
@@ -1045,7 +1050,7 @@ namespace RensaTec
                 }
 
                 var readStatus = GetJobStatus(m_strProjectGuid, m_strJobId);
-                var strJobStatus = readStatus.ToString();
+                var strJobStatus = GetStatusText(readStatus);
                 if (readStatus == EnumJobState.LicenseLimitExceed)
                 {
                     strJobStatus = "There is no internet connection.";
@@ -1053,8 +1058,8 @@ namespace RensaTec
 
                 dataGridShowAllJobs.SelectedRows[0].Cells[3].Value = strJobStatus;
 
-                // A Completed job is not marked Aborted, which keeps its final state as it was.
-                if (readStatus != EnumJobState.Completed)
+                // A finished job is not marked Aborted, which keeps its final state as it was.
+                if (!IsJobFinished(readStatus, m_strJobId))
                 {
                     new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Aborted, m_strProjectGuid, m_strJobId);
                 }
@@ -1301,9 +1306,9 @@ namespace RensaTec
                 var JobDetailsArr = new List<jobListDetail>();
                 JobDetailsArr = GetAllProjectJobs();
 
-                // With an empty list the grid is not touched at all, so rows from an earlier fill
-                // remain.
-                if (JobDetailsArr.Count > 0)
+                // An empty list empties the grid through the same loops, so the last removed job
+                // leaves no row behind.
+                if (JobDetailsArr != null)
                 {
                     int row = 0;
                     bool bSelectionFlag = false;
@@ -1347,12 +1352,13 @@ namespace RensaTec
                         dataGridShowAllJobs.Rows.RemoveAt(row);
                     }
 
-                    // The previously selected job is gone, for example removed. The summary grid
-                    // is emptied and polling stops so nothing keeps showing or reading that job.
+                    // The previously selected job is gone, for example removed. The summary grids
+                    // are emptied and polling stops so nothing keeps showing or reading that job.
                     if (bSelectionFlag == false)
                     {
                         dataGridShowAllJobs.CurrentCell = null;
                         dataGridViewMigrationSummary.Rows.Clear();
+                        dataGridViewMigrationDetails.Rows.Clear();
                         timerForCurrentSummary.Stop();
                         timerForCurrentStatus.Stop();
                     }
@@ -1376,9 +1382,8 @@ namespace RensaTec
         /// Builds the job list entries for the project's jobs that are not deleted and have a
         /// scheduled task. The run times and scheduler state are read on the UI thread. Building
         /// each entry, which reads status and job info files, runs on the thread pool with at most
-        /// two jobs at a time. The method blocks until every task has finished. Entries are added
-        /// as tasks complete, so with more than one job the list order can differ from the stored
-        /// job order.
+        /// two jobs at a time. The method blocks until every task has finished, and the entries are
+        /// then put back in the stored job order.
         /// </summary>
         public List<jobListDetail> GetAllProjectJobs()
         {
@@ -1498,8 +1503,10 @@ namespace RensaTec
                     }
 
                     // Waits for all entry builders before the list is returned to
-                    // ShowAllProjectJobs for display.
+                    // ShowAllProjectJobs for display, in the stored job order, so rows keep their
+                    // places from one refresh to the next.
                     System.Threading.Tasks.Task.WhenAll(TaskList).Wait();
+                    JobDetailsArr = JobDetailsArr.OrderBy(d => jobList.FindIndex(j => j.JobGuid == d.jobGuid)).ToList();
                 }
             }
             catch (Exception ex)
@@ -1532,7 +1539,7 @@ namespace RensaTec
             {
                 CLoud_Interfaces.IJobFactory jobFactory = null;
                 var readStatus = GetJobStatus(m_strProjectGuid, job.JobGuid);
-                var strJobStatus = readStatus.ToString();
+                var strJobStatus = GetStatusText(readStatus);
 
                 var module = job.JobName;
                 var jobModule = string.Empty;
@@ -1546,7 +1553,7 @@ namespace RensaTec
 
                 // The scheduler state passed in is replaced by GetJobStatus, so the State column
                 // shows the same status that the selection and button handlers use.
-                strTaskState = readState.ToString();
+                strTaskState = GetStatusText(readState);
                 // new DateTime(1, 1, 1) equals DateTime.MinValue, the value read from the task
                 // when it has no next run, and it is shown as "Never".
                 if (nextRunTime == new DateTime(1, 01, 01))
@@ -1704,7 +1711,7 @@ namespace RensaTec
                 // GetJobStatus returns Completed when the job has no scheduled task, so such a job
                 // gets the finished layout.
                 var readStatus = GetJobStatus(m_strProjectGuid, m_strJobId);
-                if (readStatus == EnumJobState.Completed)
+                if (IsJobFinished(readStatus, m_strJobId))
                 {
                     migrationSummaryList = readWriteMigrationSummary.ReadLastMigrationSummary(strProjectId, strjobId);
 
