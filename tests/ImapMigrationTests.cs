@@ -96,10 +96,11 @@ namespace Tests
         }
 
         /// <summary>
-        /// Saves a job as the wizard does: user1 (password given) to user2 or the Office 365 mailbox, with user1's
-        /// folders under Prefix as the enumerator lists them (and Trash if asked).
+        /// Saves a job as the IMAP wizard does, with its project job entry: user1 (password given) to user2 or the
+        /// Office 365 mailbox, with user1's folders under prefix as the enumerator lists them (and Trash if asked).
+        /// MigrationBackendTests saves its IMAP jobs through it too. Returns the job id.
         /// </summary>
-        string WriteJob(bool bToImap, ISourceFilter filter, string strPassword = "pass1", bool bWithTrash = false)
+        internal static string WriteJob(string P, string prefix, string mailbox, bool bToImap, ISourceFilter filter, string strPassword = "pass1", bool bWithTrash = false, string J = null)
         {
             CImapToO365SourceCredtional sourceCred = bToImap ? new CImapToImapSourceCredtional() : new CImapToO365SourceCredtional();
             sourceCred.SetHostName("127.0.0.1"); sourceCred.SetPort("143"); sourceCred.SetUserEmail("user1"); sourceCred.SetPassword("pass1");
@@ -110,7 +111,7 @@ namespace Tests
             if (bToImap) { destCred.SetHostName("127.0.0.1"); destCred.SetPort("143"); destCred.SetUserEmail("user2"); destCred.SetPassword("pass2"); }
             else { destCred.SetHostName(TenantId); destCred.SetPort(ClientId); destCred.SetPassword(Secret); }
             IDestinationObject destination = new CImapToO365DestinationObject();
-            destination.setUserEmailId(bToImap ? "user2" : O365Mailbox);
+            destination.setUserEmailId(bToImap ? "user2" : mailbox);
             destination.SetDestinationType("Mailbox");
             destination.SetDestinationCredtional(destCred);
             IMapping mapping = new CSourceDestinationMapping(source, destination);
@@ -118,18 +119,21 @@ namespace Tests
             string err = "";
             ISourceEnumerator enumerator = bToImap ? new CImapToImapSourceEnumeration() : new CImapToO365SourceEnumeration();
             Assert.True(enumerator.EnumrateSourceObject(null, source, null, mapping, true, new CancellationTokenSource(), ref err), err);
-            source.SetFolderInfo(source.GetFolderInfo().Where(f => f.getFolderPath().Split('\\')[0] == Prefix || bWithTrash && f.getFolderPath() == "Trash").ToList());
+            source.SetFolderInfo(source.GetFolderInfo().Where(f => f.getFolderPath().Split('\\')[0] == prefix || bWithTrash && f.getFolderPath() == "Trash").ToList());
             sourceCred.SetPassword(strPassword);
 
             IMappingDetails details = bToImap ? new CImaptoImapMappingDetails() : new CImapToO365MappingDetails();
             details.SetMappingList(new List<IMapping> { mapping });
-            string J = Guid.NewGuid().ToString(), strType = bToImap ? "IMAP_TO_IMAP" : "IMAP_TO_OFFICE365";
+            J = J ?? Guid.NewGuid().ToString();
+            string strType = bToImap ? "IMAP_TO_IMAP" : "IMAP_TO_OFFICE365";
+            new CReadWriteProjectJobs().WriteProjectJob(P, new CJobDetail { JobName = prefix, JobGuid = J, CloudService = strType, DeleteStatus = "" });
             IJobInfoWriter writer = bToImap ? new CImapToImapJobInfoWriter() : new CImapToO365JobInfoWriter();
             writer.writeXml(new CjobInformationDetails
             {
-                jobType = bToImap ? CModules.IMAP_TO_IMAP : CModules.IMAP_TO_OFFICE365, TempModuleName = strType, SourceType = strType, DestinationType = strType,
-                sourceFilter = filter, mappingDetails = details, jobScheduleInfo = new CJobScheduleInfo { DeleteStatus = "", CreationDate = "now", JobSummary = "Once" }
-            }, new CProjectJobId(P, J, "job"));
+                jobType = bToImap ? CModules.IMAP_TO_IMAP : CModules.IMAP_TO_OFFICE365, TempModuleName = (bToImap ? CTempModules.ImapToIMAP : CTempModules.ImapToOffice365).ToString(),
+                SourceType = strType, DestinationType = strType, sourceFilter = filter, mappingDetails = details,
+                jobScheduleInfo = new CJobScheduleInfo { DeleteStatus = "", CreationDate = DateTime.Now.ToString(), JobSummary = "Once" }
+            }, new CProjectJobId(P, J, prefix));
             return J;
         }
 
@@ -179,7 +183,7 @@ namespace Tests
             Seed(Prefix + "/Sub", 4, Day, i => flags[i]);
             var filter = new CImapToImapFilter();
             filter.SetSkipIncrementalCheck(true);
-            string J = WriteJob(true, filter);
+            string J = WriteJob(P, Prefix, O365Mailbox, true, filter);
 
             string first = Run(true, J);
             List<string> top = Messages("user1", Prefix), sub = Messages("user1", Prefix + "/Sub");
@@ -202,7 +206,7 @@ namespace Tests
             var filter = new CImapToO365Filter();
             filter.SetSkipIncrementalCheck(true);
             filter.SetTimeOut(2);
-            string J = WriteJob(false, filter);
+            string J = WriteJob(P, Prefix, O365Mailbox, false, filter);
             Func<string, IEnumerable<string>> subjects = dir => Directory.GetFiles(Path.Combine(O365Data, O365Mailbox, dir), "*.json")
                 .Select(f => (string)JObject.Parse(File.ReadAllText(f))["subject"]).OrderBy(s => s);
 
@@ -231,7 +235,7 @@ namespace Tests
             filter.SetEndDate(new DateTime(2022, 1, 1));
             filter.SetEmptyFolder(true);
             filter.SetDeletdFolder(true);
-            string J = WriteJob(true, filter, bWithTrash: true);
+            string J = WriteJob(P, Prefix, O365Mailbox, true, filter, bWithTrash: true);
 
             var folders = Folders(J, Run(true, J), "user2");
             Assert.Equal(100, Messages("user2", Prefix + "/Big").Count);
@@ -247,7 +251,7 @@ namespace Tests
         public void WrongPasswordIsReportedInTheSummary()
         {
             Seed(Prefix, 1, Day);
-            string toImap = WriteJob(true, new CImapToImapFilter(), "wrong"), toO365 = WriteJob(false, new CImapToO365Filter(), "wrong");
+            string toImap = WriteJob(P, Prefix, O365Mailbox, true, new CImapToImapFilter(), "wrong"), toO365 = WriteJob(P, Prefix, O365Mailbox, false, new CImapToO365Filter(), "wrong");
             Parallel.Invoke(() => Run(true, toImap), () => Run(false, toO365));
             foreach (string J in new[] { toImap, toO365 })
             {

@@ -106,36 +106,10 @@ namespace Tests
         /// <summary>An IMAP job as the IMAP wizard saves it: user1's folders under Id to user2 or the Office 365 mailbox.</summary>
         void WriteImapJob(bool bToImap)
         {
-            CImapToO365SourceCredtional sourceCred = bToImap ? new CImapToImapSourceCredtional() : new CImapToO365SourceCredtional();
-            sourceCred.SetHostName("127.0.0.1"); sourceCred.SetPort("143"); sourceCred.SetUserEmail("user1"); sourceCred.SetPassword("pass1");
-            ISourceObject source = bToImap ? new CImaptoImapSourceObject() : new CImaptoO365SourceObject();
-            source.SetName("user1");
-            source.SetSourceCredtional(sourceCred);
-            IDestinationCredtionals destCred = bToImap ? new CImapToImapDestinationCredtionals() : new CImapToO365SourceCredtional();
-            if (bToImap) { destCred.SetHostName("127.0.0.1"); destCred.SetPort("143"); destCred.SetUserEmail("user2"); destCred.SetPassword("pass2"); }
-            else { destCred.SetHostName(TenantId); destCred.SetPort(ClientId); destCred.SetPassword(Secret); }
-            IDestinationObject destination = new CImapToO365DestinationObject();
-            destination.setUserEmailId(bToImap ? "user2" : Mailbox);
-            destination.SetDestinationType("Mailbox");
-            destination.SetDestinationCredtional(destCred);
-            IMapping mapping = new CSourceDestinationMapping(source, destination);
-            string err = "";
-            ISourceEnumerator enumerator = bToImap ? new CImapToImapSourceEnumeration() : new CImapToO365SourceEnumeration();
-            Assert.True(enumerator.EnumrateSourceObject(null, source, null, mapping, true, new CancellationTokenSource(), ref err), err);
-            source.SetFolderInfo(source.GetFolderInfo().Where(f => f.getFolderPath().Split('\\')[0] == Id).ToList());
-            IMappingDetails details = bToImap ? new CImaptoImapMappingDetails() : new CImapToO365MappingDetails();
-            details.SetMappingList(new List<IMapping> { mapping });
             ISourceFilter filter = bToImap ? new CImapToImapFilter() : new CImapToO365Filter();
             filter.SetSkipIncrementalCheck(true);
             filter.SetTimeOut(2);
-            string strType = bToImap ? "IMAP_TO_IMAP" : "IMAP_TO_OFFICE365";
-            new CReadWriteProjectJobs().WriteProjectJob(P, new CJobDetail { JobName = Id, JobGuid = J, CloudService = strType, DeleteStatus = "" });
-            (bToImap ? new CImapToImapJobInfoWriter() : new CImapToO365JobInfoWriter()).writeXml(new CjobInformationDetails
-            {
-                jobType = bToImap ? CModules.IMAP_TO_IMAP : CModules.IMAP_TO_OFFICE365, TempModuleName = (bToImap ? CTempModules.ImapToIMAP : CTempModules.ImapToOffice365).ToString(),
-                SourceType = strType, DestinationType = strType, sourceFilter = filter, mappingDetails = details,
-                jobScheduleInfo = new CJobScheduleInfo { DeleteStatus = "", CreationDate = DateTime.Now.ToString(), JobSummary = "Once" }
-            }, new CProjectJobId(P, J, Id));
+            ImapMigrationTests.WriteJob(P, Id, Mailbox, bToImap, filter, J: J);
         }
 
         /// <summary>Starts MigrationBackend.exe on a new session (or TrackerEXE, which opens it); returns the session id.</summary>
