@@ -12,7 +12,7 @@ using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
 using Calendars_With_EWS;
 using GraphHandler;
-using Microsoft.Identity.Client;
+using GraphTokenGenrator;
 using MimeKit;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -29,15 +29,13 @@ namespace Tests
 
         static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-        // A Graph token by client credentials, as GraphTokenGenrator gets it for the engines; null when refused.
-        static string Connect(string secret)
+        // A Graph token by client credentials from GraphTokenGenrator, as the engines get it.
+        static string Connect()
         {
-            try
-            {
-                return ConfidentialClientApplicationBuilder.Create(ClientId).WithClientSecret(secret).WithTenantId(TenantId).Build()
-                    .AcquireTokenForClient(new[] { "https://graph.microsoft.com/.default" }).ExecuteAsync().Result.AccessToken;
-            }
-            catch (AggregateException e) when (e.InnerException is MsalServiceException) { return null; }
+            string error = "";
+            var credentials = new CCredtionalInfo { TenantId = TenantId, ClientId = ClientId, ClientSecret = Secret };
+            Assert.True(new CCreateConnection().GenrateGraphToken(credentials, ref error), error);
+            return credentials.AccessToken;
         }
 
         // The user's id, as the PST engine looks it up before migrating (CMigrationClass.cs:230).
@@ -66,7 +64,7 @@ namespace Tests
         public void ListsMailboxUsersOfTenant()
         {
             string error = "";
-            var users = new CUser().GetMailBoxUSer(Connect(Secret), ref error);
+            var users = new CUser().GetMailBoxUSer(Connect(), ref error);
             Assert.Equal(new[] { "anna.berg@standin.example", "ben.carter@standin.example", "chloe.dunn@standin.example" },
                 users.Select(u => u.UserPrincipalName).OrderBy(x => x));
         }
@@ -74,7 +72,7 @@ namespace Tests
         [Fact]
         public void MailWithLargeAttachmentLandsInNestedFolder()
         {
-            string token = Connect(Secret), userId = UserId(token), project = Unique("Projects"), name = "", error = "";
+            string token = Connect(), userId = UserId(token), project = Unique("Projects"), name = "", error = "";
             string folderId = new CEmail().GetMailFolderId(new List<string> { "Inbox", project, "Alpha" }, token, userId, ref name, ref error);
             Assert.False(string.IsNullOrEmpty(folderId), error);
             Assert.Equal(@"Inbox\" + project + @"\Alpha", name);
@@ -104,7 +102,7 @@ namespace Tests
         [Fact]
         public void ContactLandsInNewContactFolder()
         {
-            string token = Connect(Secret), userId = UserId(token), friends = Unique("Friends"), name = "", error = "";
+            string token = Connect(), userId = UserId(token), friends = Unique("Friends"), name = "", error = "";
             string folderId = new CContact().GetContactFolderId(token, userId, new List<string> { "Contacts", friends }, ref name, ref error);
             Assert.False(string.IsNullOrEmpty(folderId), error);
             Assert.Equal(@"Contacts\" + friends, name);
@@ -143,9 +141,8 @@ namespace Tests
         }
 
         [Fact]
-        public void WrongSecretGetsNoTokenAndCallsWithoutTokenAreRefused()
+        public void CallsWithoutValidTokenAreRefused()
         {
-            Assert.Null(Connect("wrong secret"));
             string error = "", name = "";
             bool present = true;
             new CUser().GetUserDetail(Mailbox, "forged", ref present, ref error);

@@ -107,6 +107,23 @@ namespace Tests
         }
 
         [Fact]
+        public void JobNeverRunIsShownWaitingAndStartRunsIt()
+        {
+            WriteJob();
+            WithJobList((list, grid) =>
+            {
+                Assert.Equal("Waiting", grid.CurrentRow.Cells[3].Value);
+                Assert.False(Find<Button>(list, "btnPauseResume").Enabled || Find<Button>(list, "btnStop").Enabled);
+                Find<Button>(list, "buttonStartJob").PerformClick();
+            });
+            using (var ts = new TaskService())
+            {
+                Assert.Equal(TaskState.Running, ts.FindTask(job).State);
+                ts.RootFolder.DeleteTask(job);
+            }
+        }
+
+        [Fact]
         public void StatusShownComesFromJobStatusAndARunThatDiedIsMarkedStopped()
         {
             WriteJob();

@@ -146,12 +146,14 @@ namespace Tests
         List<CMigratingFolderDetail> MsgRows(string session) => new CReadWriteFolderMigrationSummary().ReadMigrationDeatil(P, J, Convert.ToInt32(session));
 
         [Fact]
-        public void MsgJobMovesTrialCapThroughTracker()
+        public void MsgJobMovesEveryFileThroughTracker()
         {
-            string dest = WriteMsgJob("Mail", 52);
+            // The trial's 50 MSG/EML items are counted where the wizard chooses them; files added to
+            // the saved job's folder all move.
+            string dest = WriteMsgJob("Mail", 55);
             string session = Run(true);
-            Assert.Equal(50, Landed(dest));
-            Assert.Contains("License Limit Exceeded", MsgRows(session).Single().Remark);
+            Assert.Equal(55, Landed(dest));
+            Assert.Equal("Success", MsgRows(session).Single().status);
             using (var fs = File.OpenRead(CPathHandle.GetMigratedSummaryPathc(P, J, session)))
                 AssertCompleted(session, ((List<CMigratingFolderDetail>)new XmlSerializer(typeof(List<CMigratingFolderDetail>)).Deserialize(fs)).Single(f => string.IsNullOrEmpty(f.SourceFolder)).status);
         }

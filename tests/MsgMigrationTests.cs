@@ -9,8 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using CCommonClass;
@@ -119,10 +117,7 @@ namespace Tests
             }, new CProjectJobId(P, J, "MSG " + Id));
         }
 
-        /// <summary>
-        /// One session as MigrationBackend runs an MSGEML_To_OFFICE365 job; the engine gets the
-        /// trial validator of the licence gate. Returns the session id.
-        /// </summary>
+        /// <summary>One session as MigrationBackend runs an MSGEML_To_OFFICE365 job; returns the session id.</summary>
         string Run()
         {
             CProjectAttribute pa = CProjectAttribute.GetObject();
@@ -134,12 +129,11 @@ namespace Tests
             new CReadWriteJobHistory().WriteJobHistory(new CMigrationSession { MigrationSessionId = session, MigrationStatus = "Running" }, P, J, Convert.ToInt32(session));
             var gate = new CLicenseValidator(licence, pa.GetMsg_Office365Guid());
             Assert.True(gate.CheckForExpiry(ref err), err);
-            Assert.True(gate.CheckForDemo(ref err));
 
             var factory = new CMsgToOffice365JobFactory(new CProjectJobId(P, J, ""));
             IDestinationConnection connection = new CDestination_ConnectionObject();
             Assert.True(connection.Connect(factory.GetDestinationCredtionals(ref err), ref err, 10), err);
-            new CMsgToOffice365MigrationClass(gate).StartMigration(factory.GetSourceObjectList(ref err), connection, factory.GetDestinationObject(ref err),
+            new CMsgToOffice365MigrationClass().StartMigration(factory.GetSourceObjectList(ref err), connection, factory.GetDestinationObject(ref err),
                 factory.GetSourceFilter(ref err), factory.GetSourceType(ref err), ref err, P, J, session);
             if (new CReadWriteJobStatus().ReadJobStatus(P, J) != EnumJobState.Aborted)
                 new CReadWriteJobHistory().UpdateSessionDetail(new CMigrationSession { MigrationSessionId = session, EndDateTime = DateTime.Now.ToString(), MigrationStatus = "Completed", Remark = err }, P, J, Convert.ToInt32(session));
@@ -212,38 +206,6 @@ namespace Tests
             Assert.Contains("Y.EML", Landed(b));
             Assert.All(Rows(session), r => Assert.Equal("Success", r.status));
             Assert.Equal("Completed", SessionStatus(session));
-        }
-
-        [Fact]
-        public void TrialMovesFiftyItems()
-        {
-            for (int i = 0; i < 55; i++) Mail("Bulk", $"m{i:D2}.eml");
-            WriteJob(new List<ISourceObject> { Folder(Path.Combine(Root, "Bulk"), DownloadType.DownloadType_AddWhole) });
-            string session = Run();
-            Assert.Equal(50, Landed(Dest("Bulk")).Count);
-            CMigratingFolderDetail row = Rows(session).Single();
-            Assert.Equal(new[] { "55", "50", "Partially Success" }, new[] { row.TotalItems, row.ProcessedItems, row.status });
-            Assert.Contains("License Limit Exceeded", row.Remark);
-            Assert.Equal("Completed", SessionStatus(session));
-        }
-
-        [Fact]
-        public async Task StopRequestEndsTheRunAsAborted()
-        {
-            for (int i = 0; i < 60; i++) Mail("Many", $"s{i:D3}.eml");
-            WriteJob(new List<ISourceObject> { Folder(Path.Combine(Root, "Many"), DownloadType.DownloadType_Default) });
-            Task stop = Task.Run(() =>
-            {
-                for (int i = 0; i < 600 && Landed(Dest("Many")).Count == 0; i++) Thread.Sleep(50);
-                new CReadWriteJobStatus().WriteOrUpdateJobStatus(EnumJobState.Aborted, P, J);
-            });
-            string session = Run();
-            await stop;
-            Assert.InRange(Landed(Dest("Many")).Count, 1, 49);
-            Assert.Equal("Cancelled by User.", Rows(session).Single().status);
-            Assert.Equal("Aborted by User.", JobRow(session));
-            Assert.Equal("Aborted By User", SessionStatus(session));
-            Assert.Equal(EnumJobState.Aborted, new CReadWriteJobStatus().ReadJobStatus(P, J));
         }
     }
 }

@@ -64,7 +64,7 @@ namespace Tests
 
         static Process Tracker(string arg)
         {
-            var psi = new ProcessStartInfo("mono", Path.Combine(Bin, "TrackerEXE.exe") + (arg == null ? "" : " \"" + arg + "\"")) { UseShellExecute = false };
+            var psi = new ProcessStartInfo("mono", Path.Combine(Bin, "TrackerEXE.exe") + " \"" + arg + "\"") { UseShellExecute = false };
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             return Process.Start(psi);
         }
@@ -158,7 +158,7 @@ namespace Tests
         public void EmptyOrMalformedArgumentIsLoggedAndStartsNothing()
         {
             string log = Path.Combine(Bin, "Setting", "ProjectData", "Project_", "Job_", "JobHistory", "SessionHistory", "Session_", "ErrorLog.txt");
-            foreach (string arg in new[] { null, "", project + ",," + job })
+            foreach (string arg in new[] { "", project + ",," + job })
             {
                 int before = File.Exists(log) ? File.ReadAllLines(log).Length : 0;
                 Process tracker = Tracker(arg);

@@ -16,11 +16,11 @@ namespace ReadWriteXml
     public class CReadWriteJobStatus
     {
         /// <summary>
-        /// A job with no state written yet reads as Completed.
+        /// A job with no state written yet, one that has never run, reads as WATING.
         /// </summary>
         public EnumJobState ReadJobStatus(string strProjectGuid, string strJobGuid)
         {
-            return Enum.TryParse(CXmlFile.Load(CPathHandle.GetJobStatusPath(strProjectGuid, strJobGuid), ""), out EnumJobState state) ? state : EnumJobState.Completed;
+            return Enum.TryParse(CXmlFile.Load(CPathHandle.GetJobStatusPath(strProjectGuid, strJobGuid), ""), out EnumJobState state) ? state : EnumJobState.WATING;
         }
 
         public void WriteOrUpdateJobStatus(EnumJobState state, string strProjectGuid, string strJobGuid)

@@ -196,12 +196,13 @@ namespace RensaTec
         }
 
         /// <summary>
-        /// A job with no run to pause or stop: Completed, or stopped (Aborted) once its task has
-        /// ended. The buttons and menu items take the finished layout for it: Start and Remove.
+        /// A job with no run to pause or stop: Completed, or stopped (Aborted) or waiting (never run)
+        /// once its task has ended. The buttons and menu items take the finished layout for it:
+        /// Start and Remove.
         /// </summary>
         private bool IsJobFinished(EnumJobState state, string strJobId)
         {
-            return state == EnumJobState.Completed || (state == EnumJobState.Aborted && !IsTaskRunning(strJobId));
+            return state == EnumJobState.Completed || ((state == EnumJobState.Aborted || state == EnumJobState.WATING) && !IsTaskRunning(strJobId));
         }
 
         /// <summary>

@@ -31,27 +31,6 @@ namespace MsgToOffice365Implementation
     public class CMsgToOffice365MigrationClass
     {
         /// <summary>
-        /// The MSG/EML trial moves at most this many items a run.
-        /// </summary>
-        private const int TrialItemLimit = 50;
-        private const string TrialLimitMessage = "License Limit Exceeded.You have limit of 50 MSG/EML items to migrate in trial version.";
-        /// <summary>
-        /// True unless the backend's validator reports a full licence; without a validator the
-        /// trial limit applies.
-        /// </summary>
-        private bool m_bIsTrial = true;
-        /// <summary>
-        /// Items uploaded in this run, counted against the trial limit.
-        /// </summary>
-        private int m_nUploadedCount = 0;
-
-        public CMsgToOffice365MigrationClass(ILicenseValidator licenseValidator = null)
-        {
-            string strMessage = string.Empty;
-            m_bIsTrial = licenseValidator == null || licenseValidator.CheckForDemo(ref strMessage);
-        }
-
-        /// <summary>
         /// Entry point for one job session. It returns nothing and swallows every exception, so
         /// results show only through strErrorMessage, the migration summary and the logs.
         /// sourceType must be exactly "Folder" or "File"; any other value still resolves the user
@@ -315,7 +294,7 @@ namespace MsgToOffice365Implementation
                             {
                                 if (!IsMessageExist(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString()) )
                                 {
-                                    if (CreateMail(emailObj, userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                    if (emailObj.CreateMail(userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                     {
                                         objLogs.WriteMigrationLogs("(Success)Mail Created" + mapiMessageObj.InternetMessageId?.ToString());
                                         // The id is recorded only after a successful upload, so a
@@ -340,7 +319,7 @@ namespace MsgToOffice365Implementation
                             }
                             else
                             {
-                                if (CreateMail(emailObj, userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                if (emailObj.CreateMail(userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                 {
                                     objLogs.WriteMigrationLogs("(Success)Mail Created" + mapiMessageObj.InternetMessageId?.ToString());
                                     InsertMessageId(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString());
@@ -361,7 +340,7 @@ namespace MsgToOffice365Implementation
                             // Without the incremental flag no lookup happens, but the id is still
                             // inserted, so a later run with the flag set can skip this message.
                             CEmail emailObj = new CEmail();
-                            if (CreateMail(emailObj, userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                            if (emailObj.CreateMail(userId, accessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                             {
                                 InsertMessageId(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString());
                                 objLogs.WriteMigrationLogs("(Success)Mail Created" + mapiMessageObj.InternetMessageId?.ToString());
@@ -735,12 +714,6 @@ namespace MsgToOffice365Implementation
                 {
                     try
                     {
-                        if (TrialLimitReached())
-                        {
-                            objLogs.WriteMigrationLogs(TrialLimitMessage);
-                            UpdateMigrationSummary(new CMigratingFolderDetail { SourceFolder = strSourceFolder, Remark = (strErrorMessage + "\r\n" + TrialLimitMessage).Trim() }, "Running", strProjectId, strJobId, strSessionId);
-                            break;
-                        }
                         // The pause wait runs before the cancellation check, so an abort that
                         // arrives while paused is seen at once and ends the loop.
                         JobPaused(strProjectId, strJobId, strSessionId, new CMigratingFolderDetail { SourceFolder = strSourceFolder });
@@ -788,7 +761,7 @@ namespace MsgToOffice365Implementation
                                                 // lookup as null.
                                                 if (!IsMessageExist(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString()))
                                                 {
-                                                    if (CreateMail(emailObj, userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                                    if (emailObj.CreateMail(userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                                     {
                                                         nProcessedCount++;
                                                         InsertMessageId(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString());
@@ -817,7 +790,7 @@ namespace MsgToOffice365Implementation
                                             }
                                             else
                                             {
-                                                if (CreateMail(emailObj, userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                                if (emailObj.CreateMail(userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                                 {
                                                     nProcessedCount++;
                                                     objLogs.WriteMigrationLogs("(SUCESS)Migrate message: " + mapiMessageObj.InternetMessageId?.ToString());
@@ -836,7 +809,7 @@ namespace MsgToOffice365Implementation
                                         else
                                         {
                                             CEmail emailObj = new CEmail();
-                                            if (CreateMail(emailObj, userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
+                                            if (emailObj.CreateMail(userId, strAccessToken, strFolderId, mapiMessageObj, nTimeOut, ref strError))
                                             {
                                                 nProcessedCount++;
                                                 InsertMessageId(writeMigCentralDb, mapiMessageObj.InternetMessageId?.ToString());
@@ -1403,27 +1376,6 @@ namespace MsgToOffice365Implementation
         private string JobEndStatus()
         {
             return m_cancellationTokenSource.IsCancellationRequested ? "Aborted by User." : "Completed";
-        }
-
-        private bool TrialLimitReached()
-        {
-            return m_bIsTrial && m_nUploadedCount >= TrialItemLimit;
-        }
-
-        /// <summary>
-        /// Uploads one message unless the trial limit is reached, and counts it.
-        /// </summary>
-        private bool CreateMail(CEmail emailObj, string userId, string accessToken, string strFolderId, MapiMessage mapiMessage, int nTimeOut, ref string strError)
-        {
-            if (TrialLimitReached())
-            {
-                strError = TrialLimitMessage;
-                return false;
-            }
-            if (!emailObj.CreateMail(userId, accessToken, strFolderId, mapiMessage, nTimeOut, ref strError))
-                return false;
-            m_nUploadedCount++;
-            return true;
         }
 
         /// <summary>

@@ -23,9 +23,9 @@ namespace TrackerEXE
     {
         private static void Main(string[] args)
         {
-            // With no argument the launcher logs the empty input below and starts nothing.
+            // With no argument the launcher ends silently, without logging anything.
             if (args.Length == 0)
-                args = new[] { "" };
+                return;
 
             string strProjectGuid = "", strJobGuid = "", strServer = "";
 

@@ -433,7 +433,7 @@ namespace TorroZo
                             IDestinationObject destFoldersObject = msgFactory.GetDestinationObject(ref strMessage);
                             ISourceFilter sourceFilter = msgFactory.GetSourceFilter(ref strMessage);
 
-                            CMsgToOffice365MigrationClass msgToOfficeClass = new CMsgToOffice365MigrationClass(m_licenseValidator);
+                            CMsgToOffice365MigrationClass msgToOfficeClass = new CMsgToOffice365MigrationClass();
 
                             // The connected destination object is passed in, so the migration
                             // class works through this connection.
