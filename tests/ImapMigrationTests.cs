@@ -48,13 +48,19 @@ namespace Tests
             foreach (string dir in new[] { "IMAPTOIMAP/user1/user2", "IMAPO365/user1/" + O365Mailbox }.Select(d => Path.Combine(Bin, "DupDb", d)).Where(Directory.Exists))
                 foreach (string db in Directory.GetFiles(dir, Prefix + "*"))
                     File.Delete(db);
+            DeleteFolders(Prefix);
+        }
+
+        /// <summary>Deletes user1's and user2's folders whose names start with prefix.</summary>
+        internal static void DeleteFolders(string prefix)
+        {
             foreach (string user in new[] { "user1", "user2" })
                 using (ImapClient imap = Imap(user))
-                    foreach (IMailFolder folder in imap.GetFolders(imap.PersonalNamespaces[0]).Where(f => f.FullName.StartsWith(Prefix)).OrderByDescending(f => f.FullName.Length))
+                    foreach (IMailFolder folder in imap.GetFolders(imap.PersonalNamespaces[0]).Where(f => f.FullName.StartsWith(prefix)).OrderByDescending(f => f.FullName.Length))
                         folder.Delete();
         }
 
-        static ImapClient Imap(string user)
+        internal static ImapClient Imap(string user)
         {
             var imap = new ImapClient();
             imap.Connect("127.0.0.1", 143, SecureSocketOptions.None);
@@ -62,7 +68,7 @@ namespace Tests
             return imap;
         }
 
-        static IMailFolder Folder(ImapClient imap, string path, bool create = true)
+        internal static IMailFolder Folder(ImapClient imap, string path, bool create = true)
         {
             IMailFolder folder = imap.GetFolder(imap.PersonalNamespaces[0]);
             foreach (string level in path.Split('/'))

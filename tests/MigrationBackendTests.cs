@@ -18,7 +18,6 @@ using ImapToImapImplementation;
 using ImapToOffice365Implementation;
 using MailKit;
 using MailKit.Net.Imap;
-using MailKit.Security;
 using MimeKit;
 using MsgToOffice365Implementation;
 using ReadWriteXml;
@@ -39,28 +38,15 @@ namespace Tests
         {
             foreach (string dir in new[] { Path.Combine(Bin, "Setting", "ProjectData", "Project_" + P), Root, Path.Combine(O365Data, Mailbox, Id), Path.Combine(O365Data, Mailbox, "tmp", Id) })
                 try { Directory.Delete(dir, true); } catch (Exception) { }
-            foreach (string user in new[] { "user1", "user2" })
-                using (ImapClient imap = Imap(user))
-                    foreach (IMailFolder folder in imap.GetFolders(imap.PersonalNamespaces[0]).Where(f => f.FullName.StartsWith(Id)).OrderByDescending(f => f.FullName.Length))
-                        folder.Delete();
-        }
-
-        static ImapClient Imap(string user)
-        {
-            var imap = new ImapClient();
-            imap.Connect("127.0.0.1", 143, SecureSocketOptions.None);
-            imap.Authenticate(user, "pass" + user.Substring(4));
-            return imap;
+            ImapMigrationTests.DeleteFolders(Id);
         }
 
         /// <summary>Messages in a folder of user (null when it does not exist); with count, first appends that many.</summary>
         static int? ImapCount(string user, string path, int count = 0)
         {
-            using (ImapClient imap = Imap(user))
+            using (ImapClient imap = ImapMigrationTests.Imap(user))
             {
-                IMailFolder folder = imap.GetFolder(imap.PersonalNamespaces[0]);
-                foreach (string level in path.Split('/'))
-                    folder = folder?.GetSubfolders().FirstOrDefault(f => f.Name == level) ?? (count > 0 ? folder.Create(level, true) : null);
+                IMailFolder folder = ImapMigrationTests.Folder(imap, path, count > 0);
                 if (folder == null) return null;
                 for (int i = 0; i < count; i++)
                     folder.Append(new MimeMessage(new[] { new MailboxAddress("S", "s@example.org") }, new[] { new MailboxAddress("R", "r@example.org") }, path + " " + i, new TextPart("plain") { Text = "Message " + i }));
