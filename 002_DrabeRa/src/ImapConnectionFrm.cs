@@ -95,6 +95,10 @@ namespace DrabeRa
         List<CCredHelper> m_CredHelpersList = new List<CCredHelper>();
 
         #endregion
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
         /// <summary>
         /// Picks concrete source or destination implementations by module and direction, and makes
         /// sure the settings folder exists before any read or write of the settings file.
@@ -108,9 +112,17 @@ namespace DrabeRa
 
             // Scales the image at the project's icon index to 48x48 and turns it into the window
             // icon through an icon handle.
-            var imgNew = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48));
-            IntPtr Hicon = imgNew.GetHicon();
-            this.Icon = System.Drawing.Icon.FromHandle(Hicon);
+            using (var imgNew = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48)))
+            {
+                IntPtr Hicon = imgNew.GetHicon();
+                using (var iconTemp = System.Drawing.Icon.FromHandle(Hicon))
+                {
+                    this.Icon = (System.Drawing.Icon)iconTemp.Clone();
+                }
+                // The handle is a user32 icon only on Windows.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    DestroyIcon(Hicon);
+            }
 
             this.Text = strMessageTitle + "( IMAP Login )";
             string sPath = Path.GetDirectoryName(Application.ExecutablePath);
@@ -238,6 +250,7 @@ namespace DrabeRa
                         // empty string on success or the failure text.
                         oForm.ShowDialog();
                         oForm.GetError(ref sErrorMessage);
+                        oForm.Dispose();
 
 
                         // The server's refusal follows a generic line, and the dialog stays open
@@ -280,6 +293,7 @@ namespace DrabeRa
                              null, null, m_projectAttribute, strConnTest);
                         oForm.ShowDialog();
                         oForm.GetError(ref sErrorMessage);
+                        oForm.Dispose();
 
 
                         if (!string.IsNullOrEmpty(sErrorMessage))
@@ -586,7 +600,7 @@ namespace DrabeRa
                             // When name, password, server and port all equal the stored values the
                             // file is left alone; the email is not part of this test, and the port
                             // is compared to the stored value after lowercasing it.
-                            if (CredHelpers.ConnectorName.ToLower() == tbConnectorName.Text.ToLower() && CredHelpers.Password.ToLower() == tbPassword.Text.ToLower() && CredHelpers.serverName.ToLower() == tbServerName.Text.ToLower() && CredHelpers.port.ToLower() == tbPortNumber.Text)
+                            if (CredHelpers.ConnectorName.ToLower() == tbConnectorName.Text.ToLower() && CredHelpers.Password == tbPassword.Text && CredHelpers.serverName.ToLower() == tbServerName.Text.ToLower() && CredHelpers.port.ToLower() == tbPortNumber.Text)
                             {
                                 return true;
                             }
