@@ -52,7 +52,14 @@ namespace GraphHandler
                 // Name matching ignores case and surrounding spaces, so "Work " and "work" count
                 // as the same calendar. If several calendars match, the first one returned by
                 // Graph is used.
-                CCalendarProperty objCalendarProperty = GetCalendar(UserEmail, AcessToken, ref strErrorMessage).Where(x => x.name.ToLower().Trim() == FolderName.ToLower().Trim()).FirstOrDefault();
+                string strListError = string.Empty;
+                List<CCalendarProperty> calendarList = GetCalendar(UserEmail, AcessToken, ref strListError);
+                if (!string.IsNullOrEmpty(strListError))
+                {
+                    strErrorMessage = strListError;
+                    return CalenderId;
+                }
+                CCalendarProperty objCalendarProperty = calendarList.Where(x => x.name.ToLower().Trim() == FolderName.ToLower().Trim()).FirstOrDefault();
                 if (objCalendarProperty != null)
                 {
                     CalenderId = objCalendarProperty.id;
@@ -149,7 +156,7 @@ namespace GraphHandler
                     }
                     else
                     {
-                        strErrorMessage = response.Content;
+                        strErrorMessage = !string.IsNullOrEmpty(response.Content) ? response.Content : response.StatusCode.ToString();
                         nextlink = string.Empty;
                         cEventURL = "";
                     }
@@ -161,6 +168,7 @@ namespace GraphHandler
             catch (Exception ex)
             {
                 string Error = ex.Message;
+                strErrorMessage = Error;
                 CGraphLogger.GetInstance().WriteMigrationLog(string.Format("Error Occur While Getting Calendars List:  {0} {1}  {2}", Error, ex.StackTrace, DateTime.Now));
             }
 
@@ -188,8 +196,7 @@ namespace GraphHandler
                     request.AddHeader("Authorization", "Bearer " + AcessToken);
                     IRestResponse response = client.Execute(request);
 
-                    // A failed response leaves nextlink as it was after the previous page. The
-                    // first failure therefore ends the loop, because nextlink starts empty.
+                    // A failed response clears nextlink, which ends the loop.
                     if (response.IsSuccessful == true)
                     {
                         var commentsObject = JObject.Parse(response.Content);
@@ -216,6 +223,11 @@ namespace GraphHandler
                             nextlink = string.Empty;
                             cEventURL = "";
                         }
+                    }
+                    else
+                    {
+                        nextlink = string.Empty;
+                        cEventURL = "";
                     }
                 }
                 while (!string.IsNullOrEmpty(nextlink));
@@ -308,7 +320,7 @@ namespace GraphHandler
                 // separate requests after the event exists.
                 GetRequestBody(calendarMessage, ref RequestBody, Attachments, ref Error);
                 int count = 0;
-                bool sendAttachment = false;
+                bool sendAttachment = true;
 
 
                 // An empty body means the conversion threw before serializing, so nothing is
@@ -327,6 +339,7 @@ namespace GraphHandler
                         if (response.IsSuccessful == true)
                         {
                             bIsImported = true;
+                            sendAttachment = false;
                             // Error is cleared on success so that AttachFiles appends only this
                             // appointment's attachment failures to it.
                             Error = string.Empty;
@@ -484,6 +497,7 @@ namespace GraphHandler
                     {
                     jsonBody.Remove("lastModifiedDateTime");
                     jsonBody.Remove("createdDateTime");
+                    requestBody = JsonConvert.SerializeObject(jsonBody);
                 }
                 // Graph rejects an empty extended property collection less reliably than a missing
                 // one, so the key is removed. The body is then serialized again from the edited
@@ -574,13 +588,12 @@ namespace GraphHandler
                 {
                     DTime ResultStartTimeProperty = new DTime();
                     DTime ResultEndTimeProperty = new DTime();
-                    // timeZone holds the DateTimeKind name ("Utc", "Local" or "Unspecified"), not
-                    // a zone id. The dateTime is the value converted to this machine's local time.
-                    ResultStartTimeProperty.dateTime = mapiCalendarobjtobj.StartDate.ToLocalTime();
-                    ResultStartTimeProperty.timeZone = mapiCalendarobjtobj.StartDate.Kind.ToString();
+                    // Times are sent in UTC. A value of unspecified kind is taken as UTC already.
+                    ResultStartTimeProperty.dateTime = ToUtc(mapiCalendarobjtobj.StartDate);
+                    ResultStartTimeProperty.timeZone = "UTC";
                     start = mapiCalendarobjtobj.EndDate;
-                    ResultEndTimeProperty.dateTime = start.ToLocalTime();
-                    ResultEndTimeProperty.timeZone = mapiCalendarobjtobj.EndDate.Kind.ToString();
+                    ResultEndTimeProperty.dateTime = ToUtc(start);
+                    ResultEndTimeProperty.timeZone = "UTC";
                     eventPropertyobj.start = ResultStartTimeProperty;
                     eventPropertyobj.end = ResultEndTimeProperty;
                 }
@@ -591,7 +604,7 @@ namespace GraphHandler
                     // All-day times are cut to midnight of the local date. For example, 2021-03-04
                     // 15:30 local becomes "2021-03-04T00:00:00".
                     ResultStartTimeProperty.dateTime = start.ToLocalTime().ToString("yyyy-MM-ddT00:00:00");
-                    ResultStartTimeProperty.timeZone = mapiCalendarobjtobj.StartDate.Kind.ToString();
+                    ResultStartTimeProperty.timeZone = "UTC";
                     start = mapiCalendarobjtobj.EndDate;
                     ResultEndTimeProperty.dateTime = start.ToLocalTime().ToString("yyyy-MM-ddT00:00:00");
                     ResultEndTimeProperty.timeZone = "UTC";
@@ -605,6 +618,11 @@ namespace GraphHandler
                 string Error = ex.Message;
                 CGraphLogger.GetInstance().WriteMigrationLog(string.Format("Error Occur While Getting Appointment Times:  {0} {1}  {2}", Error, ex.StackTrace, DateTime.Now));
             }
+        }
+
+        private DateTime ToUtc(DateTime value)
+        {
+            return value.Kind == DateTimeKind.Local ? value.ToUniversalTime() : DateTime.SpecifyKind(value, DateTimeKind.Utc);
         }
         /// <summary>
         /// Maps the Aspose body type to the Graph content type. Plain text uses Body and every
@@ -990,7 +1008,7 @@ namespace GraphHandler
                         {
                             // DayOfWeek is a flags value whose text lists the set days separated
                             // by commas. For example, "Monday, Wednesday" splits into two entries.
-                            string[] activity = ((string)recurrence.DayOfWeek.ToString()).Split(',');
+                            string[] activity = ((string)recurrence.DayOfWeek.ToString()).Split(',').Select(d => d.Trim()).ToArray();
                             patternProperty.daysOfWeek = activity;
                         }
 
