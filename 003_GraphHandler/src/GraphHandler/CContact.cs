@@ -1446,11 +1446,10 @@ namespace GraphHandler
                     // The birthday is read as a DateTime value, so an unset birthday arrives as
                     // the default date rather than null.
                     DateTime dtbirthday = mapiContactobj.Events.Birthday;
-                    // ToLocalTime leaves a Local value unchanged and treats a Utc or Unspecified
-                    // one as UTC. For example, 1990-05-12 00:00 UTC in a UTC+2 zone becomes
-                    // 1990-05-12 02:00 and is then written as "1990-05-12T02:00:00Z", with the Z
-                    // coming literally from the pattern.
-                    dtbirthday = dtbirthday.ToLocalTime();
+                    // A Local value is converted to UTC, and a Utc or Unspecified one is taken as
+                    // UTC already. For example, 1990-05-12 00:00 UTC is written as
+                    // "1990-05-12T00:00:00Z", with the Z coming literally from the pattern.
+                    dtbirthday = dtbirthday.Kind == DateTimeKind.Local ? dtbirthday.ToUniversalTime() : dtbirthday;
                     strbirthday = dtbirthday.ToString("yyyy-MM-ddTHH:mm:ssZ");
                     // The default DateTime formats as this string when the conversion leaves it at
                     // midnight on 0001-01-01. Only a value that formats exactly so is treated as
