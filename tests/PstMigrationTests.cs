@@ -91,7 +91,7 @@ namespace Tests
             {
                 ["Inbox/new1.eml"] = Eml("Fresh one " + tag, 2024), ["Inbox/new2.eml"] = Eml("Fresh two " + tag, 2024),
                 ["Inbox/old.eml"] = Eml("Too old " + tag, 2010),
-                [$"Inbox/Projects {tag}/p.eml"] = Eml("Project " + tag, 2024),
+                [$"Inbox/Projects {tag}/p.eml"] = "Received: from mx; Fri, 01 Mar 2024 09:05:00 GMT\r\n" + Eml("Project " + tag, 2024),
                 [$"Inbox/Unticked {tag}/u.eml"] = Eml("Unticked " + tag, 2024),
                 ["Deleted Items/d.eml"] = Eml("Deleted " + tag, 2024),
                 ["Contacts/c.vcf"] = $"BEGIN:VCARD\r\nVERSION:3.0\r\nFN:Dana {tag}\r\nN:{tag};Dana;;;\r\nEMAIL:dana@example.com\r\nREV:20240301T090000Z\r\nEND:VCARD\r\n",
@@ -105,6 +105,9 @@ namespace Tests
             string[] destination = { "Inbox", $"Inbox/Projects {tag}", $"Inbox/Bulk {tag}", $"Inbox/Unticked {tag}", "Deleted Items", "Contacts", "Calendar", "Tasks" };
             int[] landed = destination.Select(Landed).ToArray();
             Assert.Equal(new[] { 2, 1, 50, 0, 0, 1, 1, 1 }, landed);
+            // Sent is the Date header's time, received the delivery (Received header) time.
+            Assert.Contains("\"sentDateTime\": \"2024-03-01T09:00:00Z\", \"receivedDateTime\": \"2024-03-01T09:05:00Z\"",
+                File.ReadAllText(Directory.GetFiles(Path.Combine(DataDir, Mailbox, $"Inbox/Projects {tag}")).Single(f => File.ReadAllText(f).Contains(tag))));
 
             CMigrationSession session = Session(1);
             Assert.Equal("Completed", session.MigrationStatus);

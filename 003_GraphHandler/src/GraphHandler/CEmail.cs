@@ -274,6 +274,7 @@ namespace GraphHandler
             catch (Exception ex)
             {
                 var ErrorMessage = ex.Message;
+                mailFolder = null;
                 objCGraphLogger.WriteMigrationLog(string.Format("Error Occur While Getting Email Folder Id: {0}: {1}", ErrorMessage, DateTime.Now));
             }
 
@@ -361,7 +362,7 @@ namespace GraphHandler
         /// Creates a visible folder named folderName at the mailbox root, or as a child of
         /// parentFolderId when one is given, and returns its id through mailfolderId. Returns true
         /// only on a successful response. On an error response strError gets the Graph code and
-        /// message and the HTTP status. On an exception only the log gets the message, and
+        /// message and the HTTP status. On an exception strError and the log get the message, and
         /// mailfolderId keeps its incoming value. Existing folders with the same name are not
         /// checked here; GetMailFolderId does that first.
         /// </summary>
@@ -410,6 +411,7 @@ namespace GraphHandler
             catch (Exception ex)
             {
                 var ErrorMessage = ex.Message;
+                strError = ex.Message;
                 objCGraphLogger.WriteMigrationLog(string.Format("Error Occur While Creating Email Folder : {0}: {1}", ErrorMessage, DateTime.Now));
             }
             return IsSucessfull;
@@ -474,7 +476,7 @@ namespace GraphHandler
                         string statusCode = "";
                         statusCode = response.StatusCode.ToString();
                         string statusDescription = "";
-                        statusDescription = response.StatusDescription.ToString();
+                        statusDescription = response.StatusDescription?.ToString();
                         // If the error body is not Graph JSON, the parse failure is logged,
                         // ErrorCode stays empty and Error keeps its earlier text, so the attempt
                         // counts as a non-throttling failure.
@@ -760,7 +762,7 @@ namespace GraphHandler
         /// Builds the Graph message JSON from emailMessage. Each helper fills its part of one
         /// CEmailProperty, and the result is serialized with Json.NET. Every helper catches and
         /// logs its own exceptions, so a bad property leaves only its own fields unset. Order
-        /// matters in one place: setSingleExtendedProperty reads sentDateTime, which GetMessageTime
+        /// matters in one place: setSingleExtendedProperty reads receivedDateTime, which GetMessageTime
         /// must already have set. RemainingAttachmentlist receives the attachments kept out of the
         /// body. If serialization throws, requestBody keeps its incoming value.
         /// </summary>
@@ -818,7 +820,7 @@ namespace GraphHandler
         /// <summary>
         /// Copies four timestamps, each read as a DateTime from the property keyed 805830720,
         /// 805765184, 235274304 or 3735616, into lastModifiedDateTime, createdDateTime,
-        /// sentDateTime and receivedDateTime respectively. A missing key leaves its field unset. A
+        /// receivedDateTime and sentDateTime respectively. A missing key leaves its field unset. A
         /// value that is not a DateTime throws, and every timestamp after it is skipped.
         /// </summary>
         private void GetMessageTime(MapiMessage emailMessage, CEmailProperty emailRequestBody)
@@ -851,7 +853,7 @@ namespace GraphHandler
                     var SentDate = SendDate.ToString("yyyy-MM-ddTHH:mm:ssZ");
                     if (!string.IsNullOrEmpty(SentDate))
                     {
-                        emailRequestBody.sentDateTime = SentDate;
+                        emailRequestBody.receivedDateTime = SentDate;
                     }
 
                 }
@@ -862,7 +864,7 @@ namespace GraphHandler
                     var ReceivedDate = RecevivedDate.ToString("yyyy-MM-ddTHH:mm:ssZ");
                     if (!string.IsNullOrEmpty(ReceivedDate))
                     {
-                        emailRequestBody.receivedDateTime = ReceivedDate;
+                        emailRequestBody.sentDateTime = ReceivedDate;
                     }
                 }
             }
@@ -1198,8 +1200,9 @@ namespace GraphHandler
         }
         /// <summary>
         /// Turns each MAPI attachment into a Graph fileAttachment with base64 content, MIME type,
-        /// contentId and isInline flag. Named attachments under 3 MiB go into the body; larger or
-        /// unnamed ones go to remainingAttachmentlist for upload after the message exists.
+        /// contentId and isInline flag. Named attachments go into the body while their combined
+        /// size stays under 3 MiB; the rest and unnamed ones go to remainingAttachmentlist for
+        /// upload after the message exists.
         /// hasAttachments is set to true only when at least one attachment stays in the body. An
         /// attachment that throws is logged and left out of both lists.
         /// </summary>
@@ -1208,6 +1211,7 @@ namespace GraphHandler
             try
             {
                 List<Attachments> allAttachments = new List<Attachments>();
+                long inlineSize = 0;
                 emailRequestBody.attachments = new List<Attachments>();
                 if (mapiMessage.Attachments.Count > 0)
                 {
@@ -1274,12 +1278,14 @@ namespace GraphHandler
 
                             if (eAttachment.name != null)
                             {
-                                // The limit of 3 * 1024 * 1024 = 3145728 applies to raw bytes.
+                                // The limit of 3 * 1024 * 1024 = 3145728 applies to the raw bytes
+                                // of all inline attachments together.
                                 // Base64 grows them by 4/3, so an attachment just under the limit
                                 // adds almost 4194304 characters to the body.
-                                if (attachment.BinaryData.Length < (3 * 1024 * 1024))
+                                if (inlineSize + attachment.BinaryData.Length < (3 * 1024 * 1024))
                                 {
                                     allAttachments.Add(eAttachment);
+                                    inlineSize += attachment.BinaryData.Length;
                                 }
                                 else
                                 {
@@ -1344,7 +1350,7 @@ namespace GraphHandler
         }
         /// <summary>
         /// Adds single-value extended properties. "SystemTime 0x0E06" carries the already formatted
-        /// sentDateTime when GetMessageTime set one, and "Integer 0x0E07" is always added with the
+        /// receivedDateTime when GetMessageTime set one, and "Integer 0x0E07" is always added with the
         /// value 4. Must run after GetMessageTime.
         /// </summary>
         private void setSingleExtendedProperty(MapiMessage mapiMessage, CEmailProperty emailRequestBody)
@@ -1353,12 +1359,12 @@ namespace GraphHandler
             {
                 List<SingleExtendedProperty> singleProperty = new List<SingleExtendedProperty>();
                 SingleExtendedProperty val = new SingleExtendedProperty();
-                if (emailRequestBody.sentDateTime != null)
+                if (emailRequestBody.receivedDateTime != null)
                 {
                     // Reuses the string written by GetMessageTime, so both places carry the same
                     // seconds-precision timestamp ending in Z.
                     val.id = "SystemTime 0x0E06";
-                    val.value = emailRequestBody.sentDateTime;
+                    val.value = emailRequestBody.receivedDateTime;
                     singleProperty.Add(val);
                 }
 
