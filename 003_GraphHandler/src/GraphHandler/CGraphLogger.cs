@@ -16,6 +16,10 @@ namespace GraphHandler
         /// </summary>
         private static readonly object m_LockMigrationFile = new object();
         /// <summary>
+        /// Guards error log writes and the header flag.
+        /// </summary>
+        private static readonly object m_LockErrorFile = new object();
+        /// <summary>
         /// Static, yet it is only set by the constructor, so it holds a path only after GetInstance
         /// has run.
         /// </summary>
@@ -116,6 +120,7 @@ namespace GraphHandler
             {
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine(strMessage);
+                lock (m_LockErrorFile)
                 using (StreamWriter wr = new StreamWriter(strFile, true))
                 {
                     // Only the first write of the run gets the header, whichever file that is.
@@ -178,12 +183,13 @@ namespace GraphHandler
         }
 
         /// <summary>
-        /// Unlike the overload above, this writes without the lock and without separators.
+        /// Unlike the overload above, this writes without separators.
         /// </summary>
         public void WriteMigrationLog(DateTime dateTime, string message)
         {
             try
             {
+                lock (m_LockMigrationFile)
                 using (StreamWriter wr = new StreamWriter(m_strMigrationLogFile, true))
                 {
                     wr.Write(String.Format("[{0}]", dateTime));
@@ -202,6 +208,7 @@ namespace GraphHandler
         {
             try
             {
+                lock (m_LockMigrationFile)
                 using (StreamWriter wr = new StreamWriter(m_strMigrationLogFile, true))
                 {
                     wr.Write(message);
