@@ -15,8 +15,8 @@ namespace GraphHandler
     public class CGroup
     {
         /// <summary>
-        /// Returns the groups gathered so far even on failure; a service error is reported through
-        /// strErrorMessage, while an exception leaves it unchanged.
+        /// Returns the groups gathered so far even on failure; a service error or an exception is
+        /// reported through strErrorMessage.
         /// </summary>
         public List<CGroupProperty> GetGroupMailbox(string AccessToken, ref string strErrorMessage)
         {
@@ -111,6 +111,7 @@ namespace GraphHandler
                     exOuter = exOuter.InnerException;
                 }
                 exMsg += "StackTrace" + ex.StackTrace;
+                strErrorMessage = exMsg;
             }
 
             return cGroupPropertyList;
