@@ -240,6 +240,7 @@ namespace GraphHandler
                             string msg = o["error"]["message"].ToString();
                             Error = "ErrorCode: " + code + "\r\n" + "ErrorMessage: " + msg + "\r\n" + "StatusCode: " + statusCode +
                                 "\r\n" + "StatusDescription: " + statusDescription;
+                            bRetry = true;
                             if (_Retry >= 2)
                             {
                                 bRetry = false;
@@ -389,8 +390,8 @@ namespace GraphHandler
         /// <summary>
         /// Copies start, due, completed and reminder dates as strings such as
         /// "2021-03-04T09:00:00Z". The Z is a literal character in the format, so the clock time is
-        /// written as stored, without any conversion to UTC. The DateTimeKind name ("Utc", "Local"
-        /// or "Unspecified") is sent as the time zone.
+        /// written as stored, without any conversion to UTC. The time zone sent is "UTC" for Utc
+        /// values and the machine's local zone id for Local or Unspecified values.
         /// </summary>
         private void GetAllTime(MapiTask mapitaskobj, CTaskProperty taskPropertyobj)
         {
@@ -408,7 +409,7 @@ namespace GraphHandler
                 {
                     DTime startDate = new DTime();
                     startDate.dateTime = mapitaskobj.StartDate.ToString("yyyy-MM-ddTHH:mm:ssZ");
-                    startDate.timeZone = mapitaskobj.StartDate.Kind.ToString();
+                    startDate.timeZone = GetTimeZoneName(mapitaskobj.StartDate);
 
                     taskPropertyobj.startDateTime = startDate;
                 }
@@ -418,7 +419,7 @@ namespace GraphHandler
                 {
                     DTime dueDate = new DTime();
                     dueDate.dateTime = mapitaskobj.DueDate.ToString("yyyy-MM-ddTHH:mm:ssZ");
-                    dueDate.timeZone = mapitaskobj.DueDate.Kind.ToString();
+                    dueDate.timeZone = GetTimeZoneName(mapitaskobj.DueDate);
                     taskPropertyobj.dueDateTime = dueDate;
                 }
 
@@ -428,7 +429,7 @@ namespace GraphHandler
                 {
                     DTime completedDate = new DTime();
                     completedDate.dateTime = mapitaskobj.DateCompleted.ToString("yyyy-MM-ddTHH:mm:ssZ");
-                    completedDate.timeZone = mapitaskobj.DateCompleted.Kind.ToString();
+                    completedDate.timeZone = GetTimeZoneName(mapitaskobj.DateCompleted);
                     taskPropertyobj.completedDateTime = completedDate;
                 }
 
@@ -442,7 +443,7 @@ namespace GraphHandler
                     {
                         DTime reminderDate = new DTime();
                         reminderDate.dateTime = mapitaskobj.ReminderTime.ToString("yyyy-MM-ddTHH:mm:ssZ");
-                        reminderDate.timeZone = mapitaskobj.ReminderTime.Kind.ToString();
+                        reminderDate.timeZone = GetTimeZoneName(mapitaskobj.ReminderTime);
                         taskPropertyobj.reminderDateTime = reminderDate;
                     }
                 }
@@ -469,6 +470,11 @@ namespace GraphHandler
                 string exception = e.Message;
                 CGraphLogger.GetInstance().WriteMigrationLog(string.Format("Error Occur While Getting Task Time: {0}: {1}", exception, System.DateTime.Now));
             }
+        }
+
+        private static string GetTimeZoneName(DateTime value)
+        {
+            return value.Kind == DateTimeKind.Utc ? "UTC" : TimeZoneInfo.Local.Id;
         }
 
         #endregion
