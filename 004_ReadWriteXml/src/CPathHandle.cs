@@ -40,15 +40,15 @@ namespace ReadWriteXml
             }
             catch (Exception ex)
             {
-                // The loop only moves ex down to the innermost exception; this getter writes no
-                // log, so the empty return is the only sign of failure.
+                // The loop moves ex down to the innermost exception, gathering each message, and
+                // the failure is logged before the empty string is returned.
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
-
+                CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
             }
         }
@@ -82,8 +82,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
 
                 return "";
@@ -122,8 +122,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 // By this point ex has been moved to the innermost exception, so the stack trace
                 // written is that exception's, followed by the local time.
@@ -154,8 +154,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -192,8 +192,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -228,8 +228,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -263,8 +263,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -296,8 +296,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -330,8 +330,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -366,8 +366,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -399,8 +399,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -431,8 +431,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -443,7 +443,7 @@ namespace ReadWriteXml
 
         #region RecentProject Info Path
         /// <summary>
-        /// Like GetProjectInfoPath, but a failure is logged before the empty string is returned.
+        /// Like GetProjectInfoPath, a failure is logged before the empty string is returned.
         /// </summary>
         public static string GetRecentProjectInfoPath()
         {
@@ -466,8 +466,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -500,8 +500,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -551,8 +551,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -597,8 +597,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -642,8 +642,8 @@ namespace ReadWriteXml
                 var errorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    errorMessage += ex.Message;
                     ex = ex.InnerException;
+                    errorMessage += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
@@ -678,9 +678,14 @@ namespace ReadWriteXml
             }
             catch (Exception ex)
             {
-                // Unlike the other getters, the failure is neither walked nor logged; the empty
-                // string is the only signal.
+                // The failure is walked and logged before the empty string is returned.
                 var errorMessage = ex.Message;
+                while (ex.InnerException != null)
+                {
+                    ex = ex.InnerException;
+                    errorMessage += ex.Message;
+                }
+                CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
             }
         }
