@@ -88,8 +88,8 @@ namespace ReadWriteXml
                 // the innermost one's.
                 while (ex.InnerException != null)
                 {
-                    ExceptionMessage += ex.Message;
                     ex = ex.InnerException;
+                    ExceptionMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, ex.StackTrace, DateTime.Now));
             }
@@ -237,20 +237,25 @@ namespace ReadWriteXml
                 // The named mutex is shared by every process that uses the same folder id. If none
                 // exists yet, one is created without an initial owner.
                 if (Mutex.TryOpenExisting("MutexForMigrationDbFile_" + m_strFileName, out m_MutexForMigrationDbFile))
-                { m_MutexForMigrationDbFile = Mutex.OpenExisting("MutexForMigrationDbFile_" + m_strFileName); }
+                { }
                 else
                 { m_MutexForMigrationDbFile = new Mutex(false, "MutexForMigrationDbFile_" + m_strFileName); }
                 // WaitOne has no timeout, so this call blocks until the other holder releases the
                 // mutex.
-                m_bIsMutexAccuired = m_MutexForMigrationDbFile.WaitOne();
-                SQLiteCommand sql_cmd = new SQLiteCommand("select [Source Item Internet Message Id] from SourceFolderMessages where [Source Item Internet Message Id] == @MessageId", m_Connection);
-                // A null id is looked up as the empty string.
-                sql_cmd.Parameters.AddWithValue("@MessageId", strInternetMessageId ?? string.Empty);
-                SQLiteDataReader Reader = sql_cmd.ExecuteReader();
-                // Any returned row means the id is already recorded.
-                while (Reader.Read())
+                try { m_bIsMutexAccuired = m_MutexForMigrationDbFile.WaitOne(); }
+                catch (AbandonedMutexException) { m_bIsMutexAccuired = true; }
+                using (SQLiteCommand sql_cmd = new SQLiteCommand("select [Source Item Internet Message Id] from SourceFolderMessages where [Source Item Internet Message Id] == @MessageId", m_Connection))
                 {
-                    success = true;
+                    // A null id is looked up as the empty string.
+                    sql_cmd.Parameters.AddWithValue("@MessageId", strInternetMessageId ?? string.Empty);
+                    using (SQLiteDataReader Reader = sql_cmd.ExecuteReader())
+                    {
+                        // Any returned row means the id is already recorded.
+                        while (Reader.Read())
+                        {
+                            success = true;
+                        }
+                    }
                 }
             }
             catch (Exception ex)
@@ -271,6 +276,8 @@ namespace ReadWriteXml
                 {
                     m_bIsMutexAccuired = false; m_MutexForMigrationDbFile.ReleaseMutex();
                 }
+                if (m_MutexForMigrationDbFile != null)
+                    m_MutexForMigrationDbFile.Dispose();
             }
             return success;
         }
@@ -285,10 +292,11 @@ namespace ReadWriteXml
             try
             {
                 if (Mutex.TryOpenExisting("MutexForMigrationDbFile_" + m_strFileName, out m_MutexForMigrationDbFile))
-                { m_MutexForMigrationDbFile = Mutex.OpenExisting("MutexForMigrationDbFile_" + m_strFileName); }
+                { }
                 else
                 { m_MutexForMigrationDbFile = new Mutex(false, "MutexForMigrationDbFile_" + m_strFileName); }
-                m_bIsMutexAccuired = m_MutexForMigrationDbFile.WaitOne();
+                try { m_bIsMutexAccuired = m_MutexForMigrationDbFile.WaitOne(); }
+                catch (AbandonedMutexException) { m_bIsMutexAccuired = true; }
                 if (!string.IsNullOrEmpty(strInternetMessageId))
                 {
                     // OR IGNORE relies on the UNIQUE column created by CreateTable, so a duplicate
@@ -318,6 +326,8 @@ namespace ReadWriteXml
                     m_bIsMutexAccuired = false;
                     m_MutexForMigrationDbFile.ReleaseMutex();
                 }
+                if (m_MutexForMigrationDbFile != null)
+                    m_MutexForMigrationDbFile.Dispose();
             }
             return false;
         }
@@ -331,10 +341,11 @@ namespace ReadWriteXml
             try
             {
                 if (Mutex.TryOpenExisting("MutexForMigrationDbFile_" + m_strFileName, out m_MutexForMigrationDbFile))
-                { m_MutexForMigrationDbFile = Mutex.OpenExisting("MutexForMigrationDbFile_" + m_strFileName); }
+                { }
                 else
                 { m_MutexForMigrationDbFile = new Mutex(false, "MutexForMigrationDbFile_" + m_strFileName); }
-                m_bIsMutexAccuired = m_MutexForMigrationDbFile.WaitOne();
+                try { m_bIsMutexAccuired = m_MutexForMigrationDbFile.WaitOne(); }
+                catch (AbandonedMutexException) { m_bIsMutexAccuired = true; }
                 SQLiteCommand sql_cmd = new SQLiteCommand("Create table IF NOT EXISTS  SourceFolderMessages "
                     + "([Source Item Internet Message Id] TEXT UNIQUE)", m_Connection);
                 sql_cmd.ExecuteNonQuery();
@@ -360,6 +371,8 @@ namespace ReadWriteXml
                     m_bIsMutexAccuired = false;
                     m_MutexForMigrationDbFile.ReleaseMutex();
                 }
+                if (m_MutexForMigrationDbFile != null)
+                    m_MutexForMigrationDbFile.Dispose();
             }
             return false;
         }
