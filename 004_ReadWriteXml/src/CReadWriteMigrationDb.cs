@@ -71,7 +71,7 @@ namespace ReadWriteXml
                 // every method of this class.
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -117,7 +117,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -140,7 +140,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -163,7 +163,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -186,7 +186,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -217,7 +217,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -244,7 +244,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -271,7 +271,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -298,7 +298,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -363,6 +363,7 @@ namespace ReadWriteXml
                     {
                         flag = true;
                     }
+                    dr.Close();
                 }
             }
             catch (Exception ex)
@@ -370,7 +371,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -393,7 +394,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
@@ -419,7 +420,7 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
+                    strerror += ex.InnerException.Message;
                     ex = ex.InnerException;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
