@@ -45,7 +45,10 @@ namespace ReadWriteXml
                 // mutex.
                 if (Mutex.TryOpenExisting("MutexForMigrationSummaryFile_" + strJobGuid, out m_MutexForMigrationSummaryFile))
                 {
-                    m_MutexForMigrationSummaryFile = Mutex.OpenExisting("MutexForMigrationSummaryFile_" + strJobGuid);
+                    using (m_MutexForMigrationSummaryFile)
+                    {
+                        m_MutexForMigrationSummaryFile = Mutex.OpenExisting("MutexForMigrationSummaryFile_" + strJobGuid);
+                    }
                 }
                 else
                 {
@@ -117,8 +120,8 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
                     ex = ex.InnerException;
+                    strerror += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
             }
@@ -127,6 +130,10 @@ namespace ReadWriteXml
                 if (flag)
                 {
                     m_MutexForMigrationSummaryFile.ReleaseMutex();
+                }
+                if (m_MutexForMigrationSummaryFile != null)
+                {
+                    m_MutexForMigrationSummaryFile.Dispose();
                 }
             }
         }
@@ -143,7 +150,10 @@ namespace ReadWriteXml
             {
                 if (Mutex.TryOpenExisting("MutexForMigrationSummaryFile_" + strJobGuid, out m_MutexForMigrationSummaryFile))
                 {
-                    m_MutexForMigrationSummaryFile = Mutex.OpenExisting("MutexForMigrationSummaryFile_" + strJobGuid);
+                    using (m_MutexForMigrationSummaryFile)
+                    {
+                        m_MutexForMigrationSummaryFile = Mutex.OpenExisting("MutexForMigrationSummaryFile_" + strJobGuid);
+                    }
                 }
                 else
                 {
@@ -192,8 +202,8 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
                     ex = ex.InnerException;
+                    strerror += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
             }
@@ -202,6 +212,10 @@ namespace ReadWriteXml
                 if (flag)
                 {
                     m_MutexForMigrationSummaryFile.ReleaseMutex();
+                }
+                if (m_MutexForMigrationSummaryFile != null)
+                {
+                    m_MutexForMigrationSummaryFile.Dispose();
                 }
             }
         }
@@ -218,7 +232,10 @@ namespace ReadWriteXml
             {
                 if (Mutex.TryOpenExisting("MutexForMigrationSummaryFile_" + strJobGuid, out m_MutexForMigrationSummaryFile))
                 {
-                    m_MutexForMigrationSummaryFile = Mutex.OpenExisting("MutexForMigrationSummaryFile_" + strJobGuid);
+                    using (m_MutexForMigrationSummaryFile)
+                    {
+                        m_MutexForMigrationSummaryFile = Mutex.OpenExisting("MutexForMigrationSummaryFile_" + strJobGuid);
+                    }
                 }
                 else
                 {
@@ -279,8 +296,8 @@ namespace ReadWriteXml
                 string strerror = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strerror += ex.Message;
                     ex = ex.InnerException;
+                    strerror += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strerror, ex.StackTrace, DateTime.Now));
             }
@@ -289,6 +306,10 @@ namespace ReadWriteXml
                 if (flag)
                 {
                     m_MutexForMigrationSummaryFile.ReleaseMutex();
+                }
+                if (m_MutexForMigrationSummaryFile != null)
+                {
+                    m_MutexForMigrationSummaryFile.Dispose();
                 }
             }
         }
