@@ -235,8 +235,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -545,12 +545,12 @@ namespace RensaTec
                     // Changing Text makes the tree redraw the node at its new bold width; the next
                     // ReloadProjectNode sets Text back to the stored project name, which drops the
                     // space again.
-                    e.Node.Text = e.Node.Text + " "; //To avoid flickering while loadin programamtically 
+                    e.Node.Text = e.Node.Text.TrimEnd() + " "; //To avoid flickering while loadin programamtically 
                     // Stored so the next selection can return this node to the regular font.
                     m_CurrentSelectedNode = e.Node;
                     // The Tag holds the project GUID set in ReloadProjectNode; the name passed on
-                    // already carries the added space.
-                    LoadJobsDetails(e.Node.Tag.ToString(), e.Node.Text);
+                    // has the added space trimmed off.
+                    LoadJobsDetails(e.Node.Tag.ToString(), e.Node.Text.TrimEnd());
                     // The shared job list is re-targeted first and then placed in the content
                     // panel.
                     ShowUserControl(m_ProjectJobList);
@@ -1146,11 +1146,12 @@ namespace RensaTec
                 // the current temp folder.
                 if (m_AddtempPath.GetTempPath() == "")
                     m_AddtempPath.SetTempPath(m_strTempPath);
-                // Only OK changes the folder; the home page got its path once in the constructor,
-                // while the job list and add-job dialog read m_strTempPath on each later use.
+                // Only OK changes the folder; the home page is given the new path here, while
+                // the job list and add-job dialog read m_strTempPath on each later use.
                 if (m_AddtempPath.ShowDialog() == DialogResult.OK)
                 {
                     m_strTempPath = m_AddtempPath.GetTempPath();
+                    m_homePage.SetTempPath(m_strTempPath);
                 }
             }
             catch (Exception ex)
