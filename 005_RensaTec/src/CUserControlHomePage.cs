@@ -143,6 +143,7 @@ namespace RensaTec
                 // runs afterwards, and it runs whatever the dialog result was, picking up anything
                 // the dialog saved.
                 frmAddJob.ShowDialog();
+                frmAddJob.Dispose();
 
                 ReloadProjectNode();
             }
