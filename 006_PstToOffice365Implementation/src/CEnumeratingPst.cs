@@ -27,9 +27,18 @@ namespace PstToOffice365Implementation
                 {
                     foreach (var item in mappingList)
                     {
-                        // If a file cannot be opened, the exception goes to the outer catch and
-                        // ends the loop, so mappings after that one are not enumerated.
-                        PersonalStorage personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(item.SourceDetail.SourcePath);
+                        // If a file cannot be opened, that mapping is skipped and the loop moves
+                        // on to the next one.
+                        PersonalStorage personalStorage;
+                        try
+                        {
+                            personalStorage = Aspose.Email.Storage.Pst.PersonalStorage.FromFile(item.SourceDetail.SourcePath);
+                        }
+                        catch (Exception _openException)
+                        {
+                            var openMsg = _openException.Message;
+                            continue;
+                        }
                         try
                         {
                             if (personalStorage != null)
