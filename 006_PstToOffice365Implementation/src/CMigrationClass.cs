@@ -178,6 +178,8 @@ namespace PstToOffice365Implementation
                     // mapping has returned, whatever the outcome of the individual mappings.
                     updateMigrationSummary(null, m_strProjectId, m_strJobId, m_strSessionId, string.Empty, "Completed", string.Empty, string.Empty);
 
+                    m_timerToTrackPauseAndResume?.Dispose();
+                    m_timerToKillProcess?.Dispose();
                 }
             }
             catch (Exception e)
@@ -301,7 +303,7 @@ namespace PstToOffice365Implementation
                                         {
                                             strQuery = "Error in loading Folder.\r\n" + strError;
                                             Error = string.Empty;
-                                            updateMigrationSummary(Pst.SourceDetail.SourcePath, m_strProjectId, m_strJobId, m_strSessionId, strSourcePstId, "Running","Running", Error);
+                                            updateMigrationSummary(Pst.SourceDetail.SourcePath, m_strProjectId, m_strJobId, m_strSessionId, strQuery, "Running","Running", Error);
                                         }
                                     }
                                     else
@@ -358,7 +360,7 @@ namespace PstToOffice365Implementation
             {
                 // Runs on every exit path, so the PST file is released and a semaphore slot is
                 // returned, which lets startMigration launch the next waiting mapping.
-                personalStorageinfo.Dispose();
+                personalStorageinfo?.Dispose();
                 SemaphoreForPSTControl.Release();
             }
         }
@@ -1282,6 +1284,13 @@ namespace PstToOffice365Implementation
             {
                 string strErrorMessage = e.Message;
             }
+            finally
+            {
+                if (writeMigCentralDbObj != null)
+                {
+                    writeMigCentralDbObj.CloseDb();
+                }
+            }
         }
 
         /// <summary>
@@ -1727,7 +1736,7 @@ namespace PstToOffice365Implementation
                 if (selectedfilter.ExcludeEmptyFolder == true && messageInfos.Count == 0)
                 {
                     GetFolderStatus(messageInfos.Count, iProcessedItems, filteredItems, ref strStatus, m_cancellationTokenSource);
-                    strStatus = "Sucess";
+                    strStatus = "Success";
                     strErrorMessage = "Exclude Empty folders";
                     UpdateMigrationSummaryDetail(Pst.SourceDetail.SourcePath, m_strProjectId, m_strJobId, m_strSessionId, strErrorMessage, strStatus, strFileName, iProcessedItems, folder, strDestinationfolderName, filteredItems.ToString());
                     RemoveTempMigrationSummaryDetail(m_strProjectId, m_strJobId, m_strSessionId, folder.EntryId);
