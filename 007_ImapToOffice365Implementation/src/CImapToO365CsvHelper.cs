@@ -101,9 +101,9 @@ namespace ImapToOffice365Implementation
                         // Combine path + filename
                         string fullPath = Path.Combine(sFileName, filename);
                         var m_ImapToO365CsvHeaderHelpers = new List<CImapToO365CsvHeaderHelper>();
-                        // CreateExportList logs errors instead of rethrowing them. A null or
-                        // failing list therefore still produces a file, holding the header plus
-                        // any rows built before the failure.
+                        // CreateExportList logs errors and then rethrows them. A null or
+                        // failing list therefore produces no file, and the error is reported
+                        // through StrErrorMessage.
                         CreateExportList(m_ImapToO365CsvHeaderHelpers, mappingDetailList);
 
                         // Create CSV file
@@ -137,8 +137,8 @@ namespace ImapToOffice365Implementation
         /// <summary>
         /// Copies each mapping's eight source and destination values into a row appended to the
         /// caller's list, keeping the caller's order. Null values stay null and come out as empty
-        /// fields. A null mappingDetailList throws in the foreach, which is logged here and leaves
-        /// the list empty.
+        /// fields. A null mappingDetailList throws in the foreach, which is logged here and then
+        /// rethrown to the caller.
         /// </summary>
         private void CreateExportList(List<CImapToO365CsvHeaderHelper> m_ImapToO365CsvHeaderHelpers, List<CMappingDetail> mappingDetailList)
         {
@@ -167,6 +167,7 @@ namespace ImapToOffice365Implementation
                 var ErrorMsg = ex.Message;
                 CCommonClass.CLogger CLogger = CCommonClass.CLogger.GetInstance();
                 CLogger.WriteErrorLog(string.Format(" {0} {1}  {2}", ErrorMsg, ex.StackTrace, DateTime.Now));
+                throw;
             }
         }
 
