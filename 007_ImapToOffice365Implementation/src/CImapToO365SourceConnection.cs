@@ -46,6 +46,8 @@ namespace ImapToOffice365Implementation
                     m_ImapAsposeCLient = imapConnection.CreateConnectionUsingAspose(keimapCred, ref strErrMsg);
                     if (string.IsNullOrEmpty(strErrMsg))
                         bResult = true;
+                    else
+                        rstrErrMsg = rstrErrMsg + " " + strErrMsg;
                 }
                 else
                 {
@@ -57,6 +59,7 @@ namespace ImapToOffice365Implementation
             catch (Exception ex)
             {
                 var ErrorMsg = ex.Message;
+                rstrErrMsg = ErrorMsg;
                 CCommonClass.CLogger CLogger = CCommonClass.CLogger.GetInstance();
                 CLogger.WriteErrorLog(string.Format(" {0} {1}  {2}", ErrorMsg, ex.StackTrace, DateTime.Now));
             }
