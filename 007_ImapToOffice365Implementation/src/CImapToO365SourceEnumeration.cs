@@ -34,6 +34,8 @@ namespace ImapToOffice365Implementation
                 // either one makes the result false, and in that case no folder list is stored.
                 if (imap != null)
                 {
+                    try
+                    {
                     ImapHandler.CMailBoxReadingWriting mailBoxReadingWriting = new ImapHandler.CMailBoxReadingWriting();
                     List<ImapHandler.CImapFolderInfo> folders = mailBoxReadingWriting.GetMailboxFoldersUsingChilkat( imap, m_cancellationTokenSource, ref strErrMsg);
 
@@ -59,6 +61,11 @@ namespace ImapToOffice365Implementation
                         // converted. On any earlier failure SetFolderInfo is not called.
                         mapping.GetSourceObject().SetFolderInfo(returnCFolder);
 
+                    }
+                    }
+                    finally
+                    {
+                        imap.Disconnect();
                     }
                 }
             }
