@@ -47,6 +47,7 @@ namespace MsgToOffice365Implementation
             catch (Exception Ex)
             {
                 string strExMessage = Ex.Message;
+                strErrMessage = strExMessage;
             }
             return bRet;
         }
