@@ -55,6 +55,8 @@ namespace MsgToOffice365Implementation
             {
 
                 string strMsg =  Ex.Message;
+                strErrorMessage = strMsg;
+                return false;
             }
             return true;
         }
