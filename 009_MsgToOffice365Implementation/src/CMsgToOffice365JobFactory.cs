@@ -286,9 +286,9 @@ namespace MsgToOffice365Implementation
             }
             catch (Exception Ex)
             {
-                // On failure the message is dropped: strErrMsg is not set, and the caller only
-                // sees null.
+                // On failure the message is passed back in strErrMsg, and the caller gets null.
                 string strMessage = Ex.Message;
+                strErrMsg = strMessage;
             }
             return null;
         }
@@ -310,8 +310,9 @@ namespace MsgToOffice365Implementation
             }
             catch (Exception Ex)
             {
-                // As in GetSourceType, a failure returns null with strErrMsg unchanged.
+                // As in GetSourceType, a failure returns null with the message in strErrMsg.
                 string strMessage = Ex.Message;
+                strErrMsg = strMessage;
 
             }
             return null;
