@@ -110,6 +110,7 @@ namespace MsgToOffice365Implementation
             catch (Exception ex)
             {
                 string err = ex.Message;
+                throw;
             }
         }
     }
