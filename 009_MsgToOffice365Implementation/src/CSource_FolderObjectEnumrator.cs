@@ -112,7 +112,7 @@ namespace MsgToOffice365Implementation
 
                 // Catches a failed cast of sourceObject, since every later step has its own
                 // handler.
-                strErrMsg = "\r\n" + ex.Message;
+                strErrMsg = strErrMsg + "\r\n" + ex.Message;
                 return false;
             }
             // Also returned when subfolders exist but none holds mail, leaving childSourceObjects
