@@ -267,6 +267,7 @@ namespace MsgToOffice365
             }
             catch (Exception ex)
             {
+                bSuccess = false;
                 CLogger objCLogger = CLogger.GetInstance();
                 objCLogger.WriteErrorLog(string.Format(" {0} {1}  {2}", ex.Message, ex.StackTrace, DateTime.Now));
             }
@@ -392,7 +393,7 @@ namespace MsgToOffice365
                                     string str = ex2.Message;
                                     while (ex2.InnerException != null)
                                     {
-                                        str += ex2.Message;
+                                        str += ex2.InnerException.Message;
                                         ex2 = ex2.InnerException;
                                     }
                                     CLogger objCLogger = CLogger.GetInstance();
@@ -400,8 +401,9 @@ namespace MsgToOffice365
                                 }
                             }
 
-                            // Grid is redrawn only from rows that passed; ShowUserList leaves the
-                            // grid as it is when none did.
+                            // Grid is cleared and redrawn only from rows that passed, so it is
+                            // left empty when none did.
+                            showmbUserGroupDg.Rows.Clear();
                             ShowUserList();
                         }
                     }
