@@ -1,7 +1,7 @@
 /*
  * The MSG/EML to Office 365 wizard (011 CParentWizard) driven page by page through its own controls and handlers,
  * under xvfb, against the Office 365 stand-in (start stubs/o365/start.sh first). Message boxes are answered Yes and
- * the folder picker is cancelled by a timer, so the source folder is handed to the page as a picked folder would be.
+ * the folder picker is given the source folder by a timer.
  */
 using System;
 using System.Collections.Generic;
@@ -32,9 +32,9 @@ namespace Tests
 
         /// <summary>
         /// Runs the action answering the modal windows it opens: message boxes get Yes and their texts are returned,
-        /// other dialogs (the folder picker) are cancelled; the wait windows close themselves.
+        /// the folder picker gets the folder given, other dialogs are cancelled; the wait windows close themselves.
         /// </summary>
-        static List<string> Answering(Action action)
+        static List<string> Answering(Action action, string folder = null)
         {
             var shown = new List<string>();
             var timer = new Timer { Interval = 200 };
@@ -42,6 +42,8 @@ namespace Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     if (f.GetType().Name == "MessageBoxForm") { shown.Add((string)F(f, "msgbox_text")); f.DialogResult = DialogResult.Yes; }
+                    else if (folder != null && f.GetType().Name == "DialogForm" && F(f, "owner") is FolderBrowserDialog picker)
+                    { picker.SelectedPath = folder; f.DialogResult = DialogResult.OK; }
                     else if (f.Modal && !(f is CLoadingFormBase) && !(f is CParentWizard)) f.DialogResult = DialogResult.Cancel;
             };
             timer.Start();
@@ -126,14 +128,14 @@ namespace Tests
             {
                 // Source: the picked folder tree, its root ticked.
                 var source = (CUserControlSourceSelection)wizard.m_formPages[0];
-                var picked = new CSource_FolderObject();
-                picked.SetPath(root);
-                source.GetType().GetField("m_sourceObject", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(source, picked);
-                Assert.Empty(Answering(() => Click(source, "btnBrowseFolder_Click")));
+                Assert.Empty(Answering(() => Click(source, "btnBrowseFolder_Click"), root));
                 TreeNode rootNode = ((TreeView)F(source, "SourceFolderTreeview")).Nodes.Cast<TreeNode>().Single();
                 Assert.Equal(new[] { "Inbox", "Projects" }, rootNode.Nodes.Cast<TreeNode>().Select(n => n.Text.Split(' ')[0]).OrderBy(n => n));
                 rootNode.Checked = true;
                 Call(source, "TimerEventProcessor", new Timer { Tag = rootNode }, EventArgs.Empty);
+                // Browsing again and cancelling keeps the tree and its ticks.
+                Assert.Empty(Answering(() => Click(source, "btnBrowseFolder_Click")));
+                Assert.Same(rootNode, ((TreeView)F(source, "SourceFolderTreeview")).Nodes.Cast<TreeNode>().Single());
                 Assert.Empty(Answering(wizard.Next));
                 Assert.Equal(1, wizard.m_nPageIndex);
 

@@ -267,6 +267,7 @@ namespace MsgToOffice365
                     // after counting has finished.
                     loadingform.ShowDialog();
                     itemCount = loadingform.GetTotalCount();
+                    loadingform.Dispose();
                 }
                 else if (filesrb.Checked)
                 {
@@ -374,7 +375,7 @@ namespace MsgToOffice365
                 {
                     Title = m_strMessageTitle,
                     InitialDirectory = "",
-                    Filter = "* .msg|*.*|* .eml|*.msg;*.eml",
+                    Filter = "All files (*.*)|*.*|MSG/EML files (*.msg;*.eml)|*.msg;*.eml",
                     Multiselect = true,
                     FilterIndex = 2,
                     RestoreDirectory = true,
@@ -523,8 +524,9 @@ namespace MsgToOffice365
             try
             {
                 //Takes to the browsefolder dialog
+                ISourceObject previousSourceObject = m_sourceObject;
                 ShowFolderDialog();
-                if (!string.IsNullOrEmpty(m_sourceObject?.GetPath()?.ToString()))
+                if (m_sourceObject != previousSourceObject && !string.IsNullOrEmpty(m_sourceObject?.GetPath()?.ToString()))
                 {
                     // Get the selected folder path
                     m_RootFolderPath = m_sourceObject.GetPath();
@@ -610,6 +612,7 @@ namespace MsgToOffice365
                     MessageBox.Show(strErrorMessage, m_strMessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 sourceLoadingform.GetEnumeratedList(sourceObjectslist);
+                sourceLoadingform.Dispose();
 
                 // Remove the placeholder nodes
                 e.Node.Nodes.Clear();
