@@ -4,7 +4,7 @@
  * that service, it starts one of two backend executables from the launcher's own folder and blocks
  * until the backend ends. An exit code of 1 makes UpdateSesssionAndFolderDetail record the session
  * as abnormally terminated, set the job to Stuck and flag the last run's folders. Each method
- * catches its own exceptions, and apart from GetJobCloudService they log them through CLogger with
+ * catches its own exceptions and logs them through CLogger with
  * whatever ids are known at that point.
  */
 using System;
@@ -232,7 +232,7 @@ namespace TrackerEXE
         /// <summary>
         /// Returns the CloudService of the first job whose JobGuid equals JobId exactly, using
         /// ordinal case-sensitive comparison. It returns null when no job matches or when the read
-        /// throws, and in that case the exception is discarded without logging.
+        /// throws, and in that case the exception is logged first.
         /// </summary>
         public static string GetJobCloudService(String projectId, string JobId)
         {
@@ -249,7 +249,18 @@ namespace TrackerEXE
             }
             }
             catch (Exception ex)
-            { string Exceptionmessage = ex.Message; }
+            {
+                string Exceptionmessage = ex.Message;
+
+                while (ex.InnerException != null)
+                {
+                    Exceptionmessage += ex.InnerException.Message;
+
+                    ex = ex.InnerException;
+                }
+
+                CLogger.GetInstance().WriteErrorLog(Exceptionmessage, projectId, JobId, "");
+            }
             return null;
         }
 
