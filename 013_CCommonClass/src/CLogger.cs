@@ -22,9 +22,10 @@ namespace CCommonClass
         #region Private members
         /// <summary>
         /// Static lock object with two roles: it guards creation of the singleton, and it
-        /// serialises the five-argument WriteMigrationLog across all threads of the process.
+        /// serialises the WriteMigrationLog overloads across all threads of the process.
         /// </summary>
         private static readonly object m_LockMigrationFile = new object();
+        private static readonly object m_LockErrorFile = new object();
         private string m_strFilePath = string.Empty;
         /// <summary>
         /// Static full path of the backup log file. Each constructor run reassigns it and creates a
@@ -143,6 +144,7 @@ namespace CCommonClass
             {
                 StringBuilder stbMessage = new StringBuilder();
                 stbMessage.AppendLine(strMessage);
+                lock (m_LockErrorFile)
                 using (StreamWriter sw = new StreamWriter(strFile, true))
                 {
                     if (!isHeaderCreatedForErrorLog)
@@ -174,14 +176,14 @@ namespace CCommonClass
         {
             try
             {
-                // Only this overload takes the lock. The two other WriteMigrationLog overloads
-                // append to the same file without it.
+                // All WriteMigrationLog overloads take the same lock before appending to the file.
                 lock (m_LockMigrationFile)
                 {
                     // FileMode.Append creates the file if it is missing and positions at its end.
                     // Closing the writer flushes the buffered text before the stream is closed.
-                    FileStream fileStream = new FileStream(m_strMigrationLogFile, FileMode.Append);
-                    StreamWriter streamWriter = new StreamWriter(fileStream);
+                    using (FileStream fileStream = new FileStream(m_strMigrationLogFile, FileMode.Append))
+                    using (StreamWriter streamWriter = new StreamWriter(fileStream))
+                    {
                     streamWriter.Write(string.Format("[{0}] , ", dateTime));
                     streamWriter.Write("[" + source + "] , ");
                     streamWriter.Write("[" + destination + "] , ");
@@ -195,6 +197,7 @@ namespace CCommonClass
                     streamWriter.WriteLine();
                     streamWriter.Close();
                     fileStream.Close();
+                    }
                 }
             }
             catch (Exception ex)
@@ -220,6 +223,7 @@ namespace CCommonClass
         {
             try
             {
+                lock (m_LockMigrationFile)
                 using (StreamWriter sw = new StreamWriter(m_strMigrationLogFile, true))
                 {
                     sw.Write(string.Format("[{0}]", dateTime));
@@ -241,6 +245,7 @@ namespace CCommonClass
         {
             try
             {
+                lock (m_LockMigrationFile)
                 using (StreamWriter sw = new StreamWriter(m_strMigrationLogFile, true))
                 {
                     sw.Write(message);
