@@ -74,13 +74,21 @@ namespace CCommonClass
             {
                 if (Mutex.TryOpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId, out mutex))
                 {
+                    mutex.Dispose();
                     mutex = Mutex.OpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId);
                 }
                 else
                 {
                     mutex = new Mutex(false, "MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId);
                 }
-                MutexLocked = mutex.WaitOne();
+                try
+                {
+                    MutexLocked = mutex.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    MutexLocked = true;
+                }
                 // Runs under the mutex so that the size check, any switch to a new file, and the
                 // write happen as one step. Its returned path is ignored because it updates the
                 // field directly.
@@ -97,12 +105,16 @@ namespace CCommonClass
                 {
                     mutex.ReleaseMutex();
                 }
+                if (mutex != null)
+                {
+                    mutex.Dispose();
+                }
             }
         }
 
         /// <summary>
-        /// Same write as WriteMigrationLogs, but the mutex name leaves out the project id. It is
-        /// therefore a different mutex from the one WriteMigrationLogs takes.
+        /// Same write as WriteMigrationLogs, and it takes the same mutex, so the two never write
+        /// this session's log at the same time.
         /// </summary>
         public void WriteEmptyIdLogs(string strErrorMessage, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
         {
@@ -110,15 +122,23 @@ namespace CCommonClass
             Mutex mutex = null;
             try
             {
-                if (Mutex.TryOpenExisting("MutexForMigrationlogsFile_" + m_JobGuid + "_" + m_SessionId, out mutex))
+                if (Mutex.TryOpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId, out mutex))
                 {
-                    mutex = Mutex.OpenExisting("MutexForMigrationlogsFile_" + m_JobGuid + "_" + m_SessionId);
+                    mutex.Dispose();
+                    mutex = Mutex.OpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId);
                 }
                 else
                 {
-                    mutex = new Mutex(false, "MutexForMigrationlogsFile_" + m_JobGuid + "_" + m_SessionId);
+                    mutex = new Mutex(false, "MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId);
                 }
-                MutexLocked = mutex.WaitOne();
+                try
+                {
+                    MutexLocked = mutex.WaitOne();
+                }
+                catch (AbandonedMutexException)
+                {
+                    MutexLocked = true;
+                }
                 CheckFileSize();
                 WriteMessage(m_MigrationLogfilePath, string.Format("[{0}] [{1}_{2}({3})]  [{4}] ", DateTime.Now, Path.GetFileName(file), member, line, strErrorMessage));
             }
@@ -131,6 +151,10 @@ namespace CCommonClass
                 if (MutexLocked)
                 {
                     mutex.ReleaseMutex();
+                }
+                if (mutex != null)
+                {
+                    mutex.Dispose();
                 }
             }
         }
