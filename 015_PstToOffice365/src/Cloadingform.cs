@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Resources;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using ProjectAttributes;
@@ -34,8 +35,8 @@ namespace PstToOffice365
         /// </summary>
         string m_Type = "";
         /// <summary>
-        /// Stays empty unless a fetch reports an error string, so an exception that is only logged
-        /// leaves it empty.
+        /// Stays empty unless a job reports an error string or fails with an exception, whose
+        /// message is then kept here.
         /// </summary>
         string m_ErrorMessage = "";
         CCredtionalInfo m_CredtionalInfo = null;
@@ -46,6 +47,8 @@ namespace PstToOffice365
         List<CUserProperty> MailboxUserlist = new List<CUserProperty>();
         List<CGroupProperty> MailboxGrouprlist = new List<CGroupProperty>();
         string m_strMessageTitle = string.Empty;
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
         public Cloadingform(string strType, CCredtionalInfo CredtionalInfo, List<CMapping> MappedList,CProjectAttribute m_projectAttribute)
         {
             InitializeComponent();
@@ -60,9 +63,17 @@ namespace PstToOffice365
             m_projectAttribute = CProjectAttribute.GetObject();
             this.Text = m_projectAttribute.GetWizardTitle();
             //icon
-            Bitmap bmp = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48));
-            IntPtr Hicon = bmp.GetHicon();
-            this.Icon = Icon.FromHandle(Hicon);
+            using (Bitmap bmp = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48)))
+            {
+                IntPtr Hicon = bmp.GetHicon();
+                using (Icon tempIcon = Icon.FromHandle(Hicon))
+                {
+                    this.Icon = (Icon)tempIcon.Clone();
+                }
+                // The handle is a user32 icon only on Windows.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    DestroyIcon(Hicon);
+            }
         }
         private void Cloadingform_Load(object sender, EventArgs e)
         {
@@ -178,7 +189,7 @@ namespace PstToOffice365
                     }
                 }
                 // Reached only after every mapping is processed; if an exception reaches the outer
-                // catch first, the form stays open.
+                // catch first, that catch closes the form.
                 this.Invoke((MethodInvoker)(() =>
                 {
                     this.Close();
@@ -193,6 +204,11 @@ namespace PstToOffice365
                     ex.StackTrace,
                     DateTime.Now
                 }), @"E:\Dev 22-12-2025\Project_001\OtherProjects\EMAIL MIGRATOR BACKUP\EMAIL MIGRATOR SRC\PstToOffice365\PstToOffice365\Cloadingform.cs", "EnumeratePstFiles", 137);
+                m_ErrorMessage = ex.Message;
+                this.Invoke((MethodInvoker)(() =>
+                {
+                    this.Close();
+                }));
             }
         }
         public string CleanPath(string strFolderPath)
@@ -241,8 +257,8 @@ namespace PstToOffice365
                 // already stored when the caller's wait for the form ends.
                 this.Invoke((MethodInvoker)(() =>
                 {
-                    // Close sits inside the try, so an exception from the fetch is logged and the
-                    // form is not closed.
+                    // Close also runs from the catch, so an exception from the fetch is logged and
+                    // the form is still closed.
                     this.Close();
                 }));
             }
@@ -255,6 +271,11 @@ namespace PstToOffice365
                     ex.StackTrace,
                     DateTime.Now
                 }), @"E:\Dev 22-12-2025\Project_001\OtherProjects\EMAIL MIGRATOR BACKUP\EMAIL MIGRATOR SRC\PstToOffice365\PstToOffice365\Cloadingform.cs", "GetUserMailBox", 207);
+                m_ErrorMessage = ex.Message;
+                this.Invoke((MethodInvoker)(() =>
+                {
+                    this.Close();
+                }));
             }
         }
         private void GetGroupMailBox()
@@ -284,6 +305,11 @@ namespace PstToOffice365
                     ex.StackTrace,
                     DateTime.Now
                 }), @"E:\Dev 22-12-2025\Project_001\OtherProjects\EMAIL MIGRATOR BACKUP\EMAIL MIGRATOR SRC\PstToOffice365\PstToOffice365\Cloadingform.cs", "GetGroupMailBox", 229);
+                m_ErrorMessage = ex.Message;
+                this.Invoke((MethodInvoker)(() =>
+                {
+                    this.Close();
+                }));
             }
         }
         /// <summary>
