@@ -111,8 +111,8 @@ namespace ReadWriteXml
                 string ExceptionMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    ExceptionMessage += ex.Message;
                     ex = ex.InnerException;
+                    ExceptionMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, ex.StackTrace, DateTime.Now));
             }
@@ -135,8 +135,8 @@ namespace ReadWriteXml
                 string ExceptionMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    ExceptionMessage += ex.Message;
                     ex = ex.InnerException;
+                    ExceptionMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, ex.StackTrace, DateTime.Now));
             }
@@ -170,8 +170,8 @@ namespace ReadWriteXml
                 string ExceptionMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    ExceptionMessage += ex.Message;
                     ex = ex.InnerException;
+                    ExceptionMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, ex.StackTrace, DateTime.Now));
             }
@@ -194,8 +194,8 @@ namespace ReadWriteXml
                 string ExceptionMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    ExceptionMessage += ex.Message;
                     ex = ex.InnerException;
+                    ExceptionMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, ex.StackTrace, DateTime.Now));
             }
@@ -221,8 +221,8 @@ namespace ReadWriteXml
                 string ExceptionMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    ExceptionMessage += ex.Message;
                     ex = ex.InnerException;
+                    ExceptionMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, ex.StackTrace, DateTime.Now));
             }
@@ -263,8 +263,8 @@ namespace ReadWriteXml
                 string ExceptionMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    ExceptionMessage += ex.Message;
                     ex = ex.InnerException;
+                    ExceptionMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, ex.StackTrace, DateTime.Now));
             }
@@ -314,8 +314,8 @@ namespace ReadWriteXml
                 string ExceptionMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    ExceptionMessage += ex.Message;
                     ex = ex.InnerException;
+                    ExceptionMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, ex.StackTrace, DateTime.Now));
             }
@@ -359,8 +359,8 @@ namespace ReadWriteXml
                 string ExceptionMessage = Ex.Message;
                 while (Ex.InnerException != null)
                 {
-                    ExceptionMessage += Ex.Message;
                     Ex = Ex.InnerException;
+                    ExceptionMessage += Ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, Ex.StackTrace, DateTime.Now));
             }
@@ -392,8 +392,8 @@ namespace ReadWriteXml
                 string ExceptionMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    ExceptionMessage += ex.Message;
                     ex = ex.InnerException;
+                    ExceptionMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", ExceptionMessage, ex.StackTrace, DateTime.Now));
             }

@@ -87,8 +87,8 @@ namespace ReadWriteXml
             string msg = ex.Message;
             while (ex.InnerException != null)
             {
-                msg += ex.Message;
                 ex = ex.InnerException;
+                msg += ex.Message;
             }
             CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", msg, ex.StackTrace, DateTime.Now));
         }

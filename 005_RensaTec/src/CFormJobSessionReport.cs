@@ -132,8 +132,8 @@ namespace RensaTec
             string strErrorMessage = ex.Message;
             while (ex.InnerException != null)
             {
-                strErrorMessage += ex.Message;
                 ex = ex.InnerException;
+                strErrorMessage += ex.Message;
             }
             CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, DateTime.Now));
         }

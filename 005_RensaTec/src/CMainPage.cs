@@ -267,8 +267,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -304,8 +304,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -347,8 +347,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -368,8 +368,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -389,8 +389,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -412,8 +412,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -432,8 +432,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -452,8 +452,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -477,8 +477,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -501,8 +501,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -561,8 +561,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -593,8 +593,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -623,8 +623,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -665,8 +665,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -690,8 +690,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -710,8 +710,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -744,8 +744,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -764,8 +764,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -795,8 +795,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -812,8 +812,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -833,8 +833,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -867,8 +867,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -887,8 +887,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -909,8 +909,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -931,8 +931,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -961,8 +961,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1016,8 +1016,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1044,8 +1044,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1080,8 +1080,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1126,8 +1126,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
                 // An empty status leaves the label or About dialog with no edition text when the
@@ -1159,8 +1159,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1190,8 +1190,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1210,8 +1210,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1236,8 +1236,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1256,8 +1256,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1276,8 +1276,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1296,8 +1296,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1317,8 +1317,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1384,8 +1384,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1428,8 +1428,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1454,8 +1454,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
                 // Any failure while checking counts as not deletable, so RemoveProject stops.
@@ -1486,8 +1486,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1507,8 +1507,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }
@@ -1530,8 +1530,8 @@ namespace RensaTec
                 string strErrorMessageVariable = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessageVariable += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessageVariable += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessageVariable, ex.StackTrace, DateTime.Now));
             }

@@ -89,15 +89,15 @@ namespace RensaTec
             }
             catch (Exception ex)
             {
-                // Starts from the top message and, for each inner exception, appends the current
-                // level's ex.Message before stepping down; when the loop ends ex is the innermost
+                // Starts from the top message and, for each inner exception, steps down and
+                // appends that exception's message; when the loop ends ex is the innermost
                 // exception, so the stack trace written is that one's, followed by the current
                 // local time.
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -118,8 +118,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -152,8 +152,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -225,8 +225,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -257,8 +257,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -275,8 +275,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -293,8 +293,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -311,8 +311,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -332,8 +332,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -354,8 +354,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -375,8 +375,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -393,8 +393,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -411,8 +411,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -429,8 +429,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -447,8 +447,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -465,8 +465,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }
@@ -487,8 +487,8 @@ namespace RensaTec
                 string strErrorMessage = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMessage += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMessage += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strErrorMessage, ex.StackTrace, System.DateTime.Now));
             }

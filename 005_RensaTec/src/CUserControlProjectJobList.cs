@@ -136,8 +136,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -172,8 +172,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -282,8 +282,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -340,8 +340,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -365,8 +365,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -405,8 +405,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -429,8 +429,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -456,8 +456,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -483,8 +483,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -526,8 +526,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -616,8 +616,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -674,8 +674,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -717,8 +717,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -799,8 +799,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -883,8 +883,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -915,8 +915,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -939,8 +939,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1022,8 +1022,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1077,8 +1077,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1105,8 +1105,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1133,8 +1133,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1163,8 +1163,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1205,8 +1205,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1228,8 +1228,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1256,8 +1256,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1285,8 +1285,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1371,8 +1371,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1472,8 +1472,8 @@ namespace RensaTec
                                         var strMsg = ex.Message;
                                         while (ex.InnerException != null)
                                         {
-                                            strMsg += ex.Message;
                                             ex = ex.InnerException;
+                                            strMsg += ex.Message;
                                         }
                                         CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1495,8 +1495,8 @@ namespace RensaTec
                             var strMsg = ex.Message;
                             while (ex.InnerException != null)
                             {
-                                strMsg += ex.Message;
                                 ex = ex.InnerException;
+                                strMsg += ex.Message;
                             }
                             CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1515,8 +1515,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1639,8 +1639,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1765,8 +1765,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1807,8 +1807,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1838,8 +1838,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1905,8 +1905,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1932,8 +1932,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -1959,8 +1959,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -2020,8 +2020,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -2052,8 +2052,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -2081,8 +2081,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -2105,8 +2105,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 
@@ -2139,8 +2139,8 @@ namespace RensaTec
                 var strMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strMsg += ex.Message;
                     ex = ex.InnerException;
+                    strMsg += ex.Message;
                 }
                 CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", strMsg, ex.StackTrace, DateTime.Now));
 

@@ -49,8 +49,8 @@ namespace SchedulerGUI
                 // stack trace.
                 while (ex.InnerException != null)
                 {
-                    strErrorMsg += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMsg += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog($" {strErrorMsg} {ex.StackTrace}  {DateTime.Now}");
             }
@@ -71,8 +71,8 @@ namespace SchedulerGUI
                 string strErrorMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMsg += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMsg += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog($" {strErrorMsg} {ex.StackTrace}  {DateTime.Now}");
             }
@@ -92,8 +92,8 @@ namespace SchedulerGUI
                 string strErrorMsg = ex.Message;
                 while (ex.InnerException != null)
                 {
-                    strErrorMsg += ex.Message;
                     ex = ex.InnerException;
+                    strErrorMsg += ex.Message;
                 }
                 CCommonClass.CLogger.GetInstance().WriteErrorLog($" {strErrorMsg} {ex.StackTrace}  {DateTime.Now}");
             }
