@@ -85,7 +85,7 @@ namespace ReadWriteXml
                     ex = ex.InnerException;
                     errorMessage += ex.Message;
                 }
-
+                CCommonClass.CLogger.GetInstance().WriteErrorLog(string.Format(" {0} {1}  {2}", errorMessage, ex.StackTrace, DateTime.Now));
                 return "";
             }
         }

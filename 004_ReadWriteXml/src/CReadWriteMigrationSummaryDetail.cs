@@ -56,7 +56,8 @@ namespace ReadWriteXml
                 }
                 // Blocks with no timeout. flag records success so the finally block releases only
                 // a mutex this call owns.
-                flag = m_MutexForMigrationSummaryFile.WaitOne();
+                try { flag = m_MutexForMigrationSummaryFile.WaitOne(); }
+                catch (AbandonedMutexException) { flag = true; }
                 string strName = Path.GetFileNameWithoutExtension(migrationDetailobj.SourcePstPath);
                 // Example: SourcePstPath C:\pst\archive.pst and destinationUser user|1 give
                 // archive_user|1, which is sanitised to archive_user_1 and saved as
@@ -159,7 +160,8 @@ namespace ReadWriteXml
                 {
                     m_MutexForMigrationSummaryFile = new Mutex(false, "MutexForMigrationSummaryFile_" + strJobGuid);
                 }
-                flag = m_MutexForMigrationSummaryFile.WaitOne();
+                try { flag = m_MutexForMigrationSummaryFile.WaitOne(); }
+                catch (AbandonedMutexException) { flag = true; }
                 string strFilePath = CPathHandle.GetMigratedSummaryDetailPath(strProjectGuid, strJobGuid, sessionId.ToString());
                 // Sanitising here matches Write, so a name built from the same PST and user
                 // resolves to the same file.
@@ -241,7 +243,8 @@ namespace ReadWriteXml
                 {
                     m_MutexForMigrationSummaryFile = new Mutex(false, "MutexForMigrationSummaryFile_" + strJobGuid);
                 }
-                flag = m_MutexForMigrationSummaryFile.WaitOne();
+                try { flag = m_MutexForMigrationSummaryFile.WaitOne(); }
+                catch (AbandonedMutexException) { flag = true; }
                 string strFilePath = CPathHandle.GetMigratedSummaryDetailPath(strProjectGuid, strJobGuid, sessionId.ToString());
                 ReplaceInvalidChar(ref strfileName);
                 string strSummaryDetailFilePath = Path.Combine(strFilePath, strfileName);
