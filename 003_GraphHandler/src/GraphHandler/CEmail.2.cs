@@ -720,7 +720,7 @@ namespace GraphHandler
                 // rest are embedded in the create request.
                 GetAttachments(emailMessage, emailRequestBody, RemainingAttachmentlist);//GetAttachments 
 
-                // Must run before setSingleExtendedProperty, which copies sentDateTime into an
+                // Must run before setSingleExtendedProperty, which copies receivedDateTime into an
                 // extended property.
                 GetMessageTime(emailMessage, emailRequestBody);//getMessageTime
 
@@ -813,7 +813,7 @@ namespace GraphHandler
                     string _dateTime = dateTime.ToString("yyyy-MM-ddTHH:mm:ssZ");
                     if (!string.IsNullOrEmpty(_dateTime))
                     {
-                        emailRequestBody.sentDateTime = _dateTime;
+                        emailRequestBody.receivedDateTime = _dateTime;
                     }
                 }
 
@@ -823,7 +823,7 @@ namespace GraphHandler
                     string _dateTime = dateTime.ToString("yyyy-MM-ddTHH:mm:ssZ");
                     if (!string.IsNullOrEmpty(_dateTime))
                     {
-                        emailRequestBody.receivedDateTime = _dateTime;
+                        emailRequestBody.sentDateTime = _dateTime;
                     }
                 }
             }
@@ -1306,12 +1306,12 @@ namespace GraphHandler
             {
                 List<SingleExtendedProperty> singleExtendedPropertylist = new List<SingleExtendedProperty>();
                 SingleExtendedProperty singleextendedProperty = new SingleExtendedProperty();
-                // Copies the sent time into property 0x0E06 using the same string format as
-                // sentDateTime. It is skipped when no sent time was found.
-                if (emailRequestBody.sentDateTime != null)
+                // Copies the delivery time into property 0x0E06 using the same string format as
+                // receivedDateTime. It is skipped when no delivery time was found.
+                if (emailRequestBody.receivedDateTime != null)
                 {
                     singleextendedProperty.id = "SystemTime 0x0E06";
-                    singleextendedProperty.value = emailRequestBody.sentDateTime;
+                    singleextendedProperty.value = emailRequestBody.receivedDateTime;
                     singleExtendedPropertylist.Add(singleextendedProperty);
                 }
 
