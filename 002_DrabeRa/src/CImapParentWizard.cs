@@ -59,6 +59,8 @@ namespace DrabeRa
         private ILicenseValidator m_licenseValidator = null;
         private string m_strLicenseFilePath = string.Empty;
 
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
         public CImapParentWizard(string strLicenseFilePath, bool bIsLogSetting, CModules m_module, CTempModules tempModule, CProjectJobId projectJobId, string strTempPath)
         {
             InitializeComponent();
@@ -66,9 +68,17 @@ namespace DrabeRa
             this.Text = m_projectAttribute.GetWizardTitle();
             // Takes the image list entry chosen by the project's icon index and scales it to
             // 48x48; GetHicon makes a native icon handle, which becomes the form icon.
-            Bitmap iconBitmap = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48));
-            IntPtr hIcon = iconBitmap.GetHicon();
-            Icon = Icon.FromHandle(hIcon);
+            using (Bitmap iconBitmap = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48)))
+            {
+                IntPtr hIcon = iconBitmap.GetHicon();
+                using (Icon tempIcon = Icon.FromHandle(hIcon))
+                {
+                    Icon = (Icon)tempIcon.Clone();
+                }
+                // The handle is a user32 icon only on Windows.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    DestroyIcon(hIcon);
+            }
             // The main window passes Imap (IMAP to IMAP and its kin) or Webmail (the to-Office 365
             // kinds); the wizard, the connection dialog and TrackerEXE speak the job type names.
             m_SelectedModule = m_module == CModules.Imap ? CModules.IMAP_TO_IMAP : m_module == CModules.Webmail ? CModules.IMAP_TO_OFFICE365 : m_module;

@@ -55,6 +55,8 @@ namespace RensaTec
         CProjectAttribute m_projectAttribute;
         #region Create Job User Interface Method
 
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
         /// <summary>
         /// InitializeComponent must run first, because the image list, radio buttons and combo it
         /// creates are used below. The designer's placeholder title is replaced by the attribute's
@@ -73,9 +75,17 @@ namespace RensaTec
             // The project attribute's icon index is cast to int to pick an image from
             // imageListCompanyIcon. That image is scaled to 48 by 48 and turned into the window
             // icon through a native handle.
-            Bitmap bitmapIcon = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48));
-            IntPtr intPtrIcon = bitmapIcon.GetHicon();
-            this.Icon = Icon.FromHandle(intPtrIcon);
+            using (Bitmap bitmapIcon = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48)))
+            {
+                IntPtr intPtrIcon = bitmapIcon.GetHicon();
+                using (Icon tempIcon = Icon.FromHandle(intPtrIcon))
+                {
+                    this.Icon = (Icon)tempIcon.Clone();
+                }
+                // The handle is a user32 icon only on Windows.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    DestroyIcon(intPtrIcon);
+            }
             m_dProjectDetail = new Dictionary<string, string>();
             // Preselection happens before ChangeUI, which only changes visibility and one location
             // and never the checked state.

@@ -67,6 +67,8 @@ namespace PstToOffice365
         /// </summary>
         ILicenseValidator m_licenseValidator = null;
 
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
         public OFfice365ParentWizard(string strLicenseFilePath, bool bIsLogSetting, CModules m_module, CProjectJobId projectJobId, string strTempPath)
         {
             InitializeComponent();
@@ -75,9 +77,17 @@ namespace PstToOffice365
             this.Text = m_projectAttribute.GetWizardTitle();
             // Takes the image chosen by the project's icon index and scales it to 48x48 before
             // turning it into a window icon handle.
-            Bitmap bitmap = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48));
-            IntPtr Hicon = bitmap.GetHicon();
-            this.Icon = Icon.FromHandle(Hicon);
+            using (Bitmap bitmap = new Bitmap(imageListCompanyIcon.Images[(int)m_projectAttribute.GetIconIndex()], new Size(48, 48)))
+            {
+                IntPtr Hicon = bitmap.GetHicon();
+                using (Icon tempIcon = Icon.FromHandle(Hicon))
+                {
+                    this.Icon = (Icon)tempIcon.Clone();
+                }
+                // The handle is a user32 icon only on Windows.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    DestroyIcon(Hicon);
+            }
 
             // Pages 1 and 2 get the same m_MappedList instance that Next fills from page 0.
             m_formPages = new UserControl[] { new CSourceUserControl(m_projectAttribute),
