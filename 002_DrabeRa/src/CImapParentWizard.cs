@@ -465,6 +465,7 @@ namespace DrabeRa
                 loadingBar.ShowDialog();
                 string strError = string.Empty;
                 loadingBar.GetError(ref strError);
+                loadingBar.Dispose();
                 if (!string.IsNullOrEmpty(strError))
                 {
                     // The error is only shown; the caller still goes on to check the folders.

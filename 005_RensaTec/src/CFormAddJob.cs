@@ -615,6 +615,7 @@ namespace RensaTec
             {
                 CImapParentWizard cOFfice365ParentWizard = new CImapParentWizard(m_strLicensePath, m_islogSetting, modules.ParentModule, modules.ChildModule, m_projectJobId, m_strTempPath);
                 DialogResult dialogResult = cOFfice365ParentWizard.ShowDialog();
+                cOFfice365ParentWizard.Dispose();
                 if (dialogResult == DialogResult.OK)
                 {
                     // Setting bisClosed before Close makes FormClosing skip its confirmation. On
@@ -645,6 +646,7 @@ namespace RensaTec
             {
                 CImapParentWizard cOFfice365ParentWizard = new CImapParentWizard(m_strLicensePath, m_islogSetting, modules.ParentModule, modules.ChildModule, m_projectJobId, m_strTempPath);
                 DialogResult dialogResult = cOFfice365ParentWizard.ShowDialog();
+                cOFfice365ParentWizard.Dispose();
                 if (dialogResult == DialogResult.OK)
                 {
                     bisClosed = true;
@@ -672,6 +674,7 @@ namespace RensaTec
             {
                 CParentWizard cOFfice365ParentWizard = new CParentWizard(m_strLicensePath, m_islogSetting, CModules.Msg, modules.ChildModule, m_projectJobId, m_strTempPath);
                 DialogResult dialogResult = cOFfice365ParentWizard.ShowDialog();
+                cOFfice365ParentWizard.Dispose();
                 if (dialogResult == DialogResult.OK)
                 {
                     bisClosed = true;
@@ -699,6 +702,7 @@ namespace RensaTec
             {
                 OFfice365ParentWizard cOFfice365ParentWizard = new OFfice365ParentWizard(m_strLicensePath, m_islogSetting, CModules.Office365, m_projectJobId, m_strTempPath);
                 DialogResult dialogResult = cOFfice365ParentWizard.ShowDialog();
+                cOFfice365ParentWizard.Dispose();
                 if (dialogResult == DialogResult.OK)
                 {
                     bisClosed = true;

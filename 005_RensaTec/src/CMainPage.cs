@@ -406,6 +406,7 @@ namespace RensaTec
                 CFormAbout formAbout = new CFormAbout();
                 formAbout.SetSoftwareVersion(GetSoftwareVersion());
                 formAbout.ShowDialog();
+                formAbout.Dispose();
             }
             catch (Exception ex)
             {
@@ -1035,6 +1036,7 @@ namespace RensaTec
                 String sProjectGuid = m_currentNode.Tag.ToString();
                 CFormAddJob formAddJob = new CFormAddJob(sProjectGuid,CModules.PST_To_Office365_Migration, CTempModules.ms_365, m_logSetting.IsLogSetting, m_strTempPath, ReadWriteXml.CPathHandle.GetLicensePath());
                 formAddJob.ShowDialog();
+                formAddJob.Dispose();
                 // Reloading after the dialog closes brings project names and order back in line
                 // with storage, whatever the dialog result.
                 ReloadProjectNode();
@@ -1183,6 +1185,7 @@ namespace RensaTec
                 // GetSoftwareVersion writes and deletes.
                 CFormAddJob formAddJob = new CFormAddJob(new CReadWriteProjectInfo().GetRecentProject(),CModules.PST_To_Office365_Migration, CTempModules.ms_365, m_logSetting.IsLogSetting, m_strTempPath, ReadWriteXml.CPathHandle.GetLicensePath());
                 formAddJob.ShowDialog();
+                formAddJob.Dispose();
                 ReloadProjectNode();
             }
             catch (Exception ex)

@@ -905,6 +905,7 @@ namespace RensaTec
                 string strLicensePath = CPathHandle.GetLicensePath();
                 CFormAddJob formAddJob = new CFormAddJob(new CReadWriteProjectInfo().GetRecentProject(), CModules.CNONE, CTempModules.CNONE, m_logSetting.IsLogSetting, m_strTempPath, strLicensePath);
                 formAddJob.ShowDialog();
+                formAddJob.Dispose();
                 // After the dialog closes, the project tree and the job list are both rebuilt so
                 // anything it saved appears without waiting for the 20-second timer.
                 ReloadProjectNode();
@@ -2075,6 +2076,7 @@ namespace RensaTec
 
                 CJobDetailForm jobDetailForm = new CJobDetailForm(m_strProjectGuid, dataGridShowAllJobs.Rows[nSelectedRow].Tag.ToString(), strCloudService);
                 jobDetailForm.ShowDialog();
+                jobDetailForm.Dispose();
             }
             catch (Exception ex)
             {

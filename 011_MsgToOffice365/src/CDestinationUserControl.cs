@@ -308,6 +308,7 @@ namespace MsgToOffice365
                     {
                         MessageBox.Show("Error Occur while Enumerating Users." + strError, CProjectAttribute.GetObject().GetMessageTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
+                    objIADLoadingForm.Dispose();
                 }
                 else
                 {

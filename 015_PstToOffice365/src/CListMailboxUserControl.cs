@@ -110,6 +110,7 @@ namespace PstToOffice365
                     {
                         MessageBox.Show(strErrors, m_strMessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
+                    objloadingform.Dispose();
                 }
                 else
                 {
@@ -208,6 +209,7 @@ namespace PstToOffice365
                     {
                         MessageBox.Show(strErrors, m_strMessageTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
+                    objloadingform.Dispose();
                 }
                 else
                 {

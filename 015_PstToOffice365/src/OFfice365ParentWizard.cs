@@ -196,6 +196,7 @@ namespace PstToOffice365
                     // before page 2 shows its list.
                     Cloadingform loadingForm = new Cloadingform("EnumeratePst", null, m_MappedList, m_projectAttribute);
                     loadingForm.ShowDialog();
+                    loadingForm.Dispose();
                     reviewSelectedFoldreUser.showEnumeratedList();
                     m_nPageIndex = m_nPageIndex + 1;
                     this.LoadNewPage();
