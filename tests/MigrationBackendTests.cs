@@ -1,5 +1,5 @@
 /*
- * MigrationBackend.exe (016_TorroZo) run as a process, `mono MigrationBackend.exe "project,job,session,0"` (one run
+ * MigrationBackend.exe (TorroZo) run as a process, `mono MigrationBackend.exe "project,job,session,0"` (one run
  * through TrackerEXE, which starts it), on jobs saved by the job-info writers of its three job types, with the real
  * licence gate (trial): items land in the Office 365 stand-in and dovecot (stubs/o365, stubs/imap: user1 the
  * source, user2 the IMAP destination), the session closes "Completed", and a stop written to JobStatus.xml ends a
