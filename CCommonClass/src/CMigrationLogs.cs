@@ -72,12 +72,7 @@ namespace CCommonClass
             Mutex mutex = null;
             try
             {
-                if (Mutex.TryOpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId, out mutex))
-                {
-                    mutex.Dispose();
-                    mutex = Mutex.OpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId);
-                }
-                else
+                if (!Mutex.TryOpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId, out mutex))
                 {
                     mutex = new Mutex(false, "MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId);
                 }
@@ -122,12 +117,7 @@ namespace CCommonClass
             Mutex mutex = null;
             try
             {
-                if (Mutex.TryOpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId, out mutex))
-                {
-                    mutex.Dispose();
-                    mutex = Mutex.OpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId);
-                }
-                else
+                if (!Mutex.TryOpenExisting("MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId, out mutex))
                 {
                     mutex = new Mutex(false, "MutexForMigrationlogsFile_" + m_ProjectId + "_" + m_JobGuid + "_" + m_SessionId);
                 }

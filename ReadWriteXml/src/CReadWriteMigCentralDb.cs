@@ -236,9 +236,7 @@ namespace ReadWriteXml
             {
                 // The named mutex is shared by every process that uses the same folder id. If none
                 // exists yet, one is created without an initial owner.
-                if (Mutex.TryOpenExisting("MutexForMigrationDbFile_" + m_strFileName, out m_MutexForMigrationDbFile))
-                { }
-                else
+                if (!Mutex.TryOpenExisting("MutexForMigrationDbFile_" + m_strFileName, out m_MutexForMigrationDbFile))
                 { m_MutexForMigrationDbFile = new Mutex(false, "MutexForMigrationDbFile_" + m_strFileName); }
                 // WaitOne has no timeout, so this call blocks until the other holder releases the
                 // mutex.
@@ -291,9 +289,7 @@ namespace ReadWriteXml
         {
             try
             {
-                if (Mutex.TryOpenExisting("MutexForMigrationDbFile_" + m_strFileName, out m_MutexForMigrationDbFile))
-                { }
-                else
+                if (!Mutex.TryOpenExisting("MutexForMigrationDbFile_" + m_strFileName, out m_MutexForMigrationDbFile))
                 { m_MutexForMigrationDbFile = new Mutex(false, "MutexForMigrationDbFile_" + m_strFileName); }
                 try { m_bIsMutexAccuired = m_MutexForMigrationDbFile.WaitOne(); }
                 catch (AbandonedMutexException) { m_bIsMutexAccuired = true; }
@@ -340,9 +336,7 @@ namespace ReadWriteXml
         {
             try
             {
-                if (Mutex.TryOpenExisting("MutexForMigrationDbFile_" + m_strFileName, out m_MutexForMigrationDbFile))
-                { }
-                else
+                if (!Mutex.TryOpenExisting("MutexForMigrationDbFile_" + m_strFileName, out m_MutexForMigrationDbFile))
                 { m_MutexForMigrationDbFile = new Mutex(false, "MutexForMigrationDbFile_" + m_strFileName); }
                 try { m_bIsMutexAccuired = m_MutexForMigrationDbFile.WaitOne(); }
                 catch (AbandonedMutexException) { m_bIsMutexAccuired = true; }

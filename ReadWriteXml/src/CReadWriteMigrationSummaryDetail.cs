@@ -43,14 +43,7 @@ namespace ReadWriteXml
                 // opened if it exists, otherwise created without initial ownership. new Mutex also
                 // opens an existing mutex of that name, so a creation race still ends on one
                 // mutex.
-                if (Mutex.TryOpenExisting("MutexForMigrationSummaryFile_" + strJobGuid, out m_MutexForMigrationSummaryFile))
-                {
-                    using (m_MutexForMigrationSummaryFile)
-                    {
-                        m_MutexForMigrationSummaryFile = Mutex.OpenExisting("MutexForMigrationSummaryFile_" + strJobGuid);
-                    }
-                }
-                else
+                if (!Mutex.TryOpenExisting("MutexForMigrationSummaryFile_" + strJobGuid, out m_MutexForMigrationSummaryFile))
                 {
                     m_MutexForMigrationSummaryFile = new Mutex(false, "MutexForMigrationSummaryFile_" + strJobGuid);
                 }
@@ -149,14 +142,7 @@ namespace ReadWriteXml
             bool flag = false;
             try
             {
-                if (Mutex.TryOpenExisting("MutexForMigrationSummaryFile_" + strJobGuid, out m_MutexForMigrationSummaryFile))
-                {
-                    using (m_MutexForMigrationSummaryFile)
-                    {
-                        m_MutexForMigrationSummaryFile = Mutex.OpenExisting("MutexForMigrationSummaryFile_" + strJobGuid);
-                    }
-                }
-                else
+                if (!Mutex.TryOpenExisting("MutexForMigrationSummaryFile_" + strJobGuid, out m_MutexForMigrationSummaryFile))
                 {
                     m_MutexForMigrationSummaryFile = new Mutex(false, "MutexForMigrationSummaryFile_" + strJobGuid);
                 }
@@ -232,14 +218,7 @@ namespace ReadWriteXml
             bool flag = false;
             try
             {
-                if (Mutex.TryOpenExisting("MutexForMigrationSummaryFile_" + strJobGuid, out m_MutexForMigrationSummaryFile))
-                {
-                    using (m_MutexForMigrationSummaryFile)
-                    {
-                        m_MutexForMigrationSummaryFile = Mutex.OpenExisting("MutexForMigrationSummaryFile_" + strJobGuid);
-                    }
-                }
-                else
+                if (!Mutex.TryOpenExisting("MutexForMigrationSummaryFile_" + strJobGuid, out m_MutexForMigrationSummaryFile))
                 {
                     m_MutexForMigrationSummaryFile = new Mutex(false, "MutexForMigrationSummaryFile_" + strJobGuid);
                 }
