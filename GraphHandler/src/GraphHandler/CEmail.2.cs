@@ -73,11 +73,10 @@ namespace GraphHandler
                             //Checking that is it Default Folder Or Not.
                             if (!string.IsNullOrEmpty(Getdefaultfolder))
                             {
-                                // On a Graph error this call still returns an empty, non-null
-                                // object, so the else branch below is reached only if the JSON
-                                // deserializes to null. On error, folderId is set to that object's
-                                // null id.
-                                mailProperty = GetDefaultFolderDetail(Getdefaultfolder, AcessToken,
+                                // The name goes into the URL without its spaces ("deleted items"
+                                // is requested as deleteditems). On a Graph error this call
+                                // returns null, and the walk stops with folderId still empty.
+                                mailProperty = GetDefaultFolderDetail(Getdefaultfolder.Replace(" ", ""), AcessToken,
                                     UserEmail, ref strErrorMessage);
                                 if (mailProperty != null)
                                 {
@@ -284,8 +283,7 @@ namespace GraphHandler
         public CMailFolderPropery GetDefaultFolderDetail(string folderName, string AcessToken,
             string UserEmail, ref string strErrorMessage)
         {
-            // Starts as a non-null empty object. A failed request therefore returns an object with
-            // null id and displayName, never null.
+            // Replaced by null when the request fails, so callers can tell a failure from a folder.
             CMailFolderPropery mailFolder = new CMailFolderPropery();
             CGraphLogger gLogger = CGraphLogger.GetInstance();
             try
@@ -312,10 +310,12 @@ namespace GraphHandler
                         + "\r\nStatusDescription:" + StatusDescription;
 
                     gLogger.WriteMigrationLog(string.Format("Error Occur While Getting Email Folders: {0}: {1}", strErrorMessage, DateTime.Now));
+                    mailFolder = null;
                 }
             }
             catch (Exception Ex)
             {
+                mailFolder = null;
                 gLogger.WriteMigrationLog(string.Format("Error Occur While Getting Email Folder Id: {0}: {1}", Ex.Message, DateTime.Now));
             }
             return mailFolder;
@@ -656,13 +656,12 @@ namespace GraphHandler
                                 else
                                 {
                                     // After the fourth failed session request, the flag is set
-                                    // only to leave the loop; no session was created. If that
-                                    // failure has an empty body, the loop keeps going.
+                                    // only to leave the loop; no session was created.
                                     if (reqTimeOutCount > 2)
                                     {
+                                        IsAttachCreated = true;
                                         if (!string.IsNullOrEmpty(response.Content))
                                         {
-                                            IsAttachCreated = true;
                                             var jobject = Newtonsoft.Json.Linq.JObject.Parse(response.Content);
                                             var Code = jobject["error"]["code"].ToString();
                                             var Error_Message = jobject["error"]["message"].ToString();
@@ -1165,6 +1164,7 @@ namespace GraphHandler
             try
             {
                 List<Attachments> ListAttachments = new List<Attachments>();
+                long inlineSize = 0;
                 emailRequestBody.attachments = new List<Attachments>();
                 if (mapiMessage.Attachments.Count > 0)
                 {
@@ -1223,12 +1223,14 @@ namespace GraphHandler
                             }
                             if (attachment.name != null)
                             {
-                                // 3145728 bytes is 3 MiB, measured before base64 encoding.
-                                // Anything this size or larger is uploaded in chunks after the
-                                // message exists.
-                                if (atts.BinaryData.Length < 3145728)
+                                // 3145728 bytes is 3 MiB, measured before base64 encoding over
+                                // all embedded attachments together. An attachment that would
+                                // take them to this size or larger is uploaded in chunks after
+                                // the message exists.
+                                if (inlineSize + atts.BinaryData.Length < 3145728)
                                 {
                                     ListAttachments.Add(attachment);
+                                    inlineSize += atts.BinaryData.Length;
                                 }
                                 else
                                 {
