@@ -184,6 +184,23 @@ namespace Tests
             Assert.All(Rows(session), r => Assert.Equal("Success", r.status));
         }
 
+        [Fact]
+        public void UnreadableFileAndUncreatableFolderAreNotReportedAsSuccess()
+        {
+            Mail("Root", "a.msg");
+            File.WriteAllText(Path.Combine(Root, "Root", "bad.msg"), "not a message");
+            WriteJob(new List<ISourceObject> { Folder(Path.Combine(Root, "Root"), DownloadType.DownloadType_Default) });
+            string session = Run();
+            Assert.Equal(new[] { "a.msg" }, Landed(Dest("Root")));
+            Assert.Contains("Error occured while reading file", Rows(session).Single().Remark);
+            Assert.NotEqual("Success", Rows(session).Single().status);
+
+            // A folder the mailbox refuses to create (a blank name): its file counts, and fails.
+            WriteJob(new List<ISourceObject> { File_(Mail("Root/ ", "c.msg")) });
+            session = Run();
+            Assert.Equal(("1", "Failed"), (Rows(session).Single().TotalItems, Rows(session).Single().status));
+        }
+
         [Theory]
         [InlineData("none")]
         [InlineData("full")]

@@ -210,8 +210,9 @@ namespace MsgToOffice365Implementation
                             }
                             else
                             {
-                                // The counters are still written, so the row reflects this item
-                                // even though no destination folder exists for it.
+                                // The file still counts as an item of its folder, so the row
+                                // reflects it even though no destination folder exists for it.
+                                nTotalItems++;
                                 objLogs.WriteMigrationLogs("Failed to Create Folder Source folder Name:" + strSourceFolder + "Error:" + strError);
                                 UpdateMigrationSummary(new CMigratingFolderDetail { SourceFolder = strSourceFolder, FilteredItems = nFilterItems.ToString(), ProcessedItems = nProcessedCount.ToString(), TotalItems = nTotalItems.ToString(), EndDateTime = DateTime.Now.ToString().ToString(), Remark = strError }, "Running", strProjectId, strJobId, strSessionId);
                             }
@@ -255,8 +256,8 @@ namespace MsgToOffice365Implementation
             bool bCreate = false;
             try
             {
-                // GetMapiMessage replaces this object on success. On a load failure it leaves the
-                // object as passed in and puts the exception text into strError.
+                // GetMapiMessage replaces this object on success. On a load failure it sets it to
+                // null and puts the exception text into strError.
                 Aspose.Email.Mapi.MapiMessage mapiMessageObj = new Aspose.Email.Mapi.MapiMessage();
                 GetMapiMessage(ref mapiMessageObj, strFilePath, ref strError);
                 if (mapiMessageObj != null)
@@ -363,8 +364,8 @@ namespace MsgToOffice365Implementation
                 }
                 else
                 {
-                    objLogs.WriteMigrationLogs("(Skip)Mail Skip to create Type of MSG|EML is different: " + mapiMessageObj.MessageClass?.ToString() + "Error:" + strError);
-                    strError = "Type of MSG| EML is different: " + mapiMessageObj.MessageClass?.ToString();
+                    objLogs.WriteMigrationLogs("(Skip)Mail Skip to create Type of MSG|EML is different: " + mapiMessageObj?.MessageClass?.ToString() + "Error:" + strError);
+                    strError = "Type of MSG| EML is different: " + mapiMessageObj?.MessageClass?.ToString();
                 }
             }
             catch (Exception ex)
@@ -839,7 +840,7 @@ namespace MsgToOffice365Implementation
                                     // Reached only when the loaded message is null; the error text
                                     // is appended just as for an upload failure.
                                     strErrorMessage += "\r\n" + strError;
-                                    objLogs.WriteMigrationLogs("Error occured while reading file : " + mapiMessageObj.InternetMessageId?.ToString() + "Error:" + strError);
+                                    objLogs.WriteMigrationLogs("Error occured while reading file : " + mapiMessageObj?.InternetMessageId?.ToString() + "Error:" + strError);
                                     UpdateMigrationSummary(new CMigratingFolderDetail { SourceFolder = strSourceFolder, ProcessedItems = nProcessedCount.ToString(), Remark = "Error occured while reading file " + strError, status = "Running" }, "Running", strProjectId, strJobId, strSessionId);
                                 }
 
@@ -955,6 +956,7 @@ namespace MsgToOffice365Implementation
             catch (Exception exception)
             {
                 strErrorMessage = exception.Message;
+                mapiMessageObj = null;
                 return;
             }
         }
