@@ -50,12 +50,12 @@ namespace MsgToOffice365Implementation
                 }
                 else if(informationDetails.SourceType == "File")
                 {
-                    // File sources get FMTx written as DownloadType.EML for every entry, whatever
-                    // download type the file object holds.
+                    // File sources get FMTx written from the download type the file object holds,
+                    // as folder sources do.
                     SoxElement = new XElement("Sox",
                     from rootObject in mappingDetails.GetsourceObjectList()
                     select new XElement("FDLx", new XElement("FPx", (CAESEncryption.EncryptString(((CSource_FileObject)rootObject).GetPath()))),
-                                               new XElement("FMTx",DownloadType.EML)));
+                                               new XElement("FMTx",((CSource_FileObject)rootObject).GetDownloadType())));
                 }
 
                 // Client id, secret and tenant id are all read from one credentials object, which
