@@ -44,6 +44,27 @@ namespace Tests
             Assert.Contains("already exists", err);
         }
 
+        [Fact]
+        public void ProjectNodesShowTheirProjectsAfterAddJob()
+        {
+            new CReadWriteProjectInfo().WriteProjectInfo(new CProjectDetail { ProjectName = "Nodes " + project.Substring(0, 8), ProjectGuid = project });
+            var tree = new TreeView();
+            tree.Nodes.Add("NodeHome", "Home");
+            tree.Nodes.Add("NodeMigrationProjects", "Projects").Nodes.Add("A project since deleted");
+            var list = new CUserControlProjectJobList(tree);
+            list.SetProjectId(project, "Nodes", new CLogSetting { IsLogSetting = true }, Path.GetTempPath());
+            var timer = new Timer { Interval = 200 };
+            bool bClosed = false;
+            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().ToList().ForEach(f =>
+            {
+                if (f.GetType().Name == "MessageBoxForm") f.DialogResult = DialogResult.Yes;
+                else if (f is CFormAddJob && !bClosed) { bClosed = true; f.BeginInvoke((Action)f.Close); }
+            });
+            timer.Start();
+            try { Find<Button>(list, "buttonAddJob").PerformClick(); } finally { timer.Dispose(); }
+            Assert.Equal(new CReadWriteProjectInfo().ReadProjectInfo().Where(p => p.DeleteStatus == "").Select(p => p.ProjectName), tree.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
+        }
+
         /// <summary>
         /// A PST job as its wizard saves it, whose task runs `sleep` when started.
         /// </summary>

@@ -246,8 +246,8 @@ namespace RensaTec
                         {
                             // count is the position of this live project among the child nodes.
                             // Past the end, a new node is created with image 0 and selected image
-                            // 5; otherwise the existing node at that position is retagged with
-                            // this project's GUID.
+                            // 5; otherwise the existing node at that position is renamed and
+                            // retagged with this project's name and GUID.
                             if (count >= m_treeViewSideMenu.Nodes[1].Nodes.Count)
                             {
                                 TreeNode node = new TreeNode(readProjectInfo.ProjectName);
@@ -260,6 +260,7 @@ namespace RensaTec
                             {
                                 TreeNode node = m_treeViewSideMenu.Nodes[1].Nodes[count];
                                 node.Name = readProjectInfo.ProjectName;
+                                node.Text = readProjectInfo.ProjectName;
                                 node.Tag = readProjectInfo.ProjectGuid;
                             }
                             count++;
