@@ -1278,6 +1278,10 @@ namespace ImapToImapImplementation
                         else
                         {
                             cMigrationLogs.WriteMigrationLogs("Error occurred while checking connection ReadImapMessagesMthd.\r\n" + strErrorMessage);
+                            if (m_cancellationTokenSource.IsCancellationRequested)
+                            {
+                                break;
+                            }
                         }
 
                     }

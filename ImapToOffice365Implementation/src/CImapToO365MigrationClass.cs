@@ -730,6 +730,8 @@ namespace ImapToOffice365Implementation
             else
             {
               cMigrationLogs.WriteMigrationLogs("Error occurred while checking connection.\r\n" + strDestErrorDesc);
+              if (m_cancellationTokenSource.IsCancellationRequested)
+                break; //user has cancelled the job while the source was unreachable.
             }
           }
           catch (Exception ex)
