@@ -208,6 +208,14 @@ namespace TorroZo
                 strException = strException + "StackTrace" + e.StackTrace;
                 CLogger log = CLogger.GetInstance();
                 log.WriteErrorLog(strException, strProjectGuid, strJobGuid, strSessionId);
+                // The run ends here, so its session is closed as Failed and the job leaves the
+                // running state, unless a stop already closed them.
+                CReadWriteJobStatus rdWrJobstatus = new CReadWriteJobStatus();
+                if (rdWrJobstatus.ReadJobStatus(strProjectGuid, strJobGuid) != EnumJobState.Aborted)
+                {
+                    updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Failed", e.Message);
+                    rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
+                }
             }
             
         }
@@ -358,6 +366,14 @@ namespace TorroZo
                 strException = strException + "StackTrace" + e.StackTrace;
                 CLogger log = CLogger.GetInstance();
                 log.WriteErrorLog(strException, strProjectGuid, strJobGuid, strSessionId);
+                // The run ends here, so its session is closed as Failed and the job leaves the
+                // running state, unless a stop already closed them.
+                CReadWriteJobStatus rdWrJobstatus = new CReadWriteJobStatus();
+                if (rdWrJobstatus.ReadJobStatus(strProjectGuid, strJobGuid) != EnumJobState.Aborted)
+                {
+                    updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Failed", e.Message);
+                    rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
+                }
             }
 
         }
@@ -477,6 +493,14 @@ namespace TorroZo
                 strException = strException + "StackTrace" + e.StackTrace;
                 CLogger log = CLogger.GetInstance();
                 log.WriteErrorLog(strException, strProjectGuid, strJobGuid, strSessionId);
+                // The run ends here, so its session is closed as Failed and the job leaves the
+                // running state, unless a stop already closed them.
+                CReadWriteJobStatus rdWrJobstatus = new CReadWriteJobStatus();
+                if (rdWrJobstatus.ReadJobStatus(strProjectGuid, strJobGuid) != EnumJobState.Aborted)
+                {
+                    updateSessionDetail(strProjectGuid, strJobGuid, strSessionId, "Failed", e.Message);
+                    rdWrJobstatus.WriteOrUpdateJobStatus(EnumJobState.rsNone, strProjectGuid, strJobGuid);
+                }
             }
 
         }
